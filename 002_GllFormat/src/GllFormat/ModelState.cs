@@ -1,0 +1,1028 @@
+using System;
+
+namespace GllFormat
+{
+  using s3;
+
+  public class ModelState : IPersistable, BinaryRecord, IDescribable, ICopyable
+  {
+    private SpeakerSystem        speakerSystem;
+    private Annotation           header=new Annotation();
+    private FilterProject        filterProject=new FilterProject();
+
+    public ModelState()
+      : base()
+    {
+      speakerSystem = null;
+    }
+
+    public ModelState Duplicate()
+    {
+      ModelState ret= new ModelState();
+      // The speaker system is shared by reference, while the filter project and the header are
+      // cloned.
+      ret.SpeakerSystem=speakerSystem;
+      ret.FilterProject=filterProject.Clone();
+      ret.Header=header.Clone();
+      return ret;
+    }
+
+    public SpeakerSystem SpeakerSystem
+    {
+      get
+      {
+        return speakerSystem;
+      }
+      set
+      {
+        speakerSystem=value;
+      }
+    }
+
+    public Annotation Header
+    {
+      get
+      {
+        return header;
+      }
+      set
+      {
+        header=value;
+      }
+    }
+
+    public FilterProject FilterProject
+    {
+      get
+      {
+        return filterProject;
+      }
+      set
+      {
+        filterProject=value;
+      }
+    }
+
+    public int Read(IBinaryReader reader)
+    {
+      long start=reader.GetPosition();
+      // read the size
+      var size=reader.ReadInt32();
+      // return if size == 0
+      if (size<=0) return -1;
+      // read the version
+      var version = reader.ReadInt16();
+      if (version<0 || version>0) 
+      {
+        // Unknown major versions are skipped whole by seeking to the block end, so the stream
+        // stays aligned for the next record.
+        reader.Seek(start+size); 
+        return -1;
+      }
+      // read the data
+      var subVersion = reader.ReadInt16();
+      // Negative sub-versions carry no readable data. The block is skipped and the read still
+      // counts as successful.
+      if (subVersion>=0) {
+        if (subVersion==0) {
+          // Sub-version 0 has four 32-bit fields before the header, which are read and discarded.
+          reader.ReadInt32();
+          reader.ReadInt32();
+          reader.ReadInt32();
+          reader.ReadInt32();
+        }
+        if (header.Content.Read(reader)!=0) {
+          reader.Seek(start+size); 
+          return -1;
+        }
+        if (subVersion==0) {
+          // Two more 32-bit fields present only in sub-version 0 are read and discarded.
+          reader.ReadInt32();
+          reader.ReadInt32();
+        }
+        if (header.Content.Read(reader)!=0) {
+          reader.Seek(start+size); 
+          return -1;
+        }
+      }
+
+      // seek to end position
+      reader.Seek(start+size);
+      return 0;
+    }
+
+    public void Write(IBinaryWriter writer)
+    {
+      BlockWriter block=new BlockWriter(writer);
+      // BlockWriter wraps the record in the size-prefixed block that Read uses to find the
+      // record's end.
+      block.Begin();
+      short version=0;
+      writer.WriteInt16(version);
+      short subVersion=1;
+      writer.WriteInt16(subVersion);
+      header.Write(writer);
+      block.End();
+    }
+    object ICopyable.Copy()
+    {
+      return Duplicate();
+    }
+  }
+
+  public class ModelStateList : ItemList<ModelState>
+  {
+    public ModelStateList Duplicate()
+    {
+      ModelStateList ret= new ModelStateList();
+      base.CopyTo(ret);
+      return ret;
+    }
+  }
+
+  public class ArrayRecord : IPersistable, BinaryRecord, IDescribable, ICopyable
+  {
+    private int                  count;
+    private Annotation           header=new Annotation();
+    private int[]                indices=new int[0];
+
+    public ArrayRecord()
+      : base()
+    {
+    }
+
+    public ArrayRecord Duplicate()
+    {
+      ArrayRecord ret= new ArrayRecord();
+      ret.Header=header.Clone();
+      ret.Count=count;
+      ret.Indices=(int[])indices.Clone();
+      return ret;
+    }
+
+    public Annotation Header
+    {
+      get
+      {
+        return header;
+      }
+      set
+      {
+        header=value;
+      }
+    }
+
+    public int Count
+    {
+      get
+      {
+        return count;
+      }
+      set
+      {
+        count=value;
+      }
+    }
+
+    public int[] Indices
+    {
+      get
+      {
+        return indices;
+      }
+      set
+      {
+        indices=value;
+      }
+    }
+
+    public int Read(IBinaryReader reader)
+    {
+      long start=reader.GetPosition();
+      // read the size
+      var size=reader.ReadInt32();
+      // return if size == 0
+      if (size<=0) return -1;
+      // read the version
+      var version = reader.ReadInt16();
+      if (version<0 || version>0) 
+      {
+        reader.Seek(start+size); 
+        return -1;
+      }
+      // read the data
+      var subVersion = reader.ReadInt16();
+      if (subVersion>=0) {
+        if (header.Read(reader)!=0) {
+          reader.Seek(start+size); 
+          return -1;
+        }
+        count=reader.ReadInt32();
+        var length=reader.ReadInt32();
+        // Each index takes four bytes, so the length may not exceed the remaining block bytes
+        // divided by four. For example, 40 bytes left allows at most 10 indices.
+        if (length<0 || length>(start+size-reader.GetPosition())/4) {
+          reader.Seek(start+size); 
+          return -1;
+        }
+        indices=new int[length];
+        for (var i=0; i<indices.Length; i++) {
+          indices[i]=reader.ReadInt32();
+        }
+      }
+
+      // seek to end position
+      reader.Seek(start+size);
+      return 0;
+    }
+
+    public void Write(IBinaryWriter writer)
+    {
+      BlockWriter block=new BlockWriter(writer);
+      block.Begin();
+      short version=0;
+      writer.WriteInt16(version);
+      short subVersion=0;
+      writer.WriteInt16(subVersion);
+      header.Write(writer);
+      writer.WriteInt32(count);
+      writer.WriteInt32(indices.Length);
+      for (var i=0; i<indices.Length; i++) {
+        writer.WriteInt32(indices[i]);
+      }
+      block.End();
+    }
+    object ICopyable.Copy()
+    {
+      return Duplicate();
+    }
+  }
+
+  public class ArrayRecordList : ItemList<Equalizer>
+  {
+    public ArrayRecordList Duplicate()
+    {
+      ArrayRecordList ret= new ArrayRecordList();
+      base.CopyTo(ret);
+      return ret;
+    }
+  }
+
+  public class SpectralLine : IPersistable, BinaryRecord, IDescribable, ICopyable
+  {
+    private double                  angleRadians;
+    private double                  offset;
+    private int                     count;
+    private string[]                labels;
+    private FileHandle[]            axes;
+    private FileHandle[]            details;
+    private string[]                notes;
+    private bool[]                  enabled;
+    private FileHandle[]            extras;
+    private FrequencyAxis           cachedAxis;
+    private ArrayElement[]          elements;
+    private ElementResponse[]       outputs;
+    private string                  name="";
+    private string                  description="";
+
+    public SpectralLine()
+      : base()
+    {
+    }
+
+    public SpectralLine(string name, int count, double angle)
+      : base()
+    {
+      angleRadians=angle;
+      Initialize(name, "", count);
+    }
+
+    public SpectralLine Duplicate()
+    {
+      SpectralLine ret= new SpectralLine(name, count, angleRadians);
+      ret.Offset=offset;
+      ret.Description=description;
+      for (var i=0; i<count; i++) {
+        ret.SetLabel(i, labels[i]);
+        ret.SetAxis(i, axes[i].Clone());
+        ret.SetDetail(i, details[i].Clone());
+        ret.SetEnabled(i, enabled[i]);
+        ret.SetExtra(i, extras[i].Clone());
+        ret.SetNote(i, notes[i]);
+      }
+      // The copy starts with an empty cache, so its responses are rebuilt from its own file
+      // handles on first use.
+      ret.ClearCache();
+      return ret;
+    }
+
+    private void ClearCount()
+    {
+      count=0;
+    }
+
+    private void Initialize(string name, string description, int count)
+    {
+      this.name = name;
+      this.count = count;
+      // With a count of zero or less, no per-cabinet arrays are allocated, so every indexed
+      // accessor needs a positive count.
+      if (this.count>0) {
+        labels=new string[count];
+        axes=new FileHandle[count];
+        details=new FileHandle[count];
+        enabled=new bool[count];
+        extras=new FileHandle[count];
+        notes=new string[count];
+        elements=new ArrayElement[count];
+        outputs=new ElementResponse[count];
+        for (var i=0; i<this.count; i++) {
+        axes[i]=new FileHandle();
+        details[i]=new FileHandle();
+        extras[i]=new FileHandle();
+        notes[i]="";
+        }
+      }
+      this.description=description;
+    }
+
+    public void Reset(string name, int count)
+    {
+      ClearCount();
+      Initialize(name, "", count);
+    }
+
+    public string GetName()
+    {
+      return name;
+    }
+
+    public int GetCount()
+    {
+      return count;
+    }
+
+    public string GetLabel(int index)
+    {
+      return labels[index];
+    }
+
+    public void SetLabel(int index, string value)
+    {
+      labels[index]=value;
+    }
+
+    public FileHandle GetAxis(int index)
+    {
+      return axes[index];
+    }
+
+    public void SetAxis(int index, FileHandle value)
+    {
+      axes[index]=value;
+    }
+
+    public FileHandle GetDetail(int index)
+    {
+      return details[index];
+    }
+
+    public void SetDetail(int index, FileHandle value)
+    {
+      details[index]=value;
+    }
+
+    public bool IsEnabled(int index)
+    {
+      return enabled[index];
+    }
+
+    public void SetEnabled(int index, bool value)
+    {
+      enabled[index]=value;
+    }
+
+    public FileHandle GetExtra(int index)
+    {
+      return extras[index];
+    }
+
+    public void SetExtra(int index, FileHandle value)
+    {
+      extras[index]=value;
+    }
+
+    public void ResetItem(int index)
+    {
+      enabled[index]=false;
+      notes[index]="";
+      extras[index]=new FileHandle();
+    }
+
+    public string GetNote(int index)
+    {
+      return notes[index];
+    }
+
+    public void SetNote(int index, string value)
+    {
+      notes[index]=value;
+    }
+
+    public double AngleRadians
+    {
+      get
+      {
+        return angleRadians;
+      }
+      set
+      {
+        angleRadians=value;
+      }
+    }
+
+    public double Offset
+    {
+      get
+      {
+        return offset;
+      }
+      set
+      {
+        offset=value;
+      }
+    }
+
+    public string Description
+    {
+      get
+      {
+        return description;
+      }
+      set
+      {
+        description=value;
+      }
+    }
+
+    public void ClearCache()
+    {
+      cachedAxis=null;
+      // Only the elements are cleared here. The outputs stay in place until EnsureResult rebuilds
+      // them.
+      for (var i=0; i<count; i++) {
+        elements[i]=null;
+      }
+    }
+
+    public void EnsureResult(int index, FrequencyAxis axis)
+    {
+      bool rebuild = false;
+      // A missing axis or a missing element forces a rebuild. The cached axis is shared by all
+      // cabinets, so a change of axis for one index drops it for every index.
+      if (cachedAxis==null || elements[index]==null)
+        rebuild=true;
+      else if (!cachedAxis.IsSame(axis)) {
+        cachedAxis=null;
+        rebuild=true;
+      }
+      // The element is built from the axis file and then combined with the detail file. Only after
+      // that are the line offset and a fresh response bound to a cloned axis, so later changes to
+      // the caller's axis cannot alter the cache.
+      if (rebuild) {
+        ArrayElement element=axes[index].Load(axis);
+          element.Combine(details[index].Load(axis));
+          element.SetOffset(offset);
+          ElementResponse output=new ElementResponse(axis.Clone());
+          element.Attach(output);
+          outputs[index]=output;
+        elements[index]=element;
+        // The axis is cloned so that IsSame compares against the axis as it was when this element
+        // was built.
+        cachedAxis=axis.Clone();
+      }
+    }
+
+    public ArrayElement GetResult(int index, FrequencyAxis axis)
+    {
+      EnsureResult(index, axis);
+      return elements[index];
+    }
+
+    public void GetResultAndSample(int index, FrequencyAxis axis, out IElementOutput output)
+    {
+      EnsureResult(index, axis);
+      output=outputs[index];
+    }
+
+    public int Read(IBinaryReader reader)
+    {
+      long start=reader.GetPosition();
+      // read the size
+      var size=reader.ReadInt32();
+      // return if size == 0
+      if (size<=0) return -1;
+      // read the version
+      var version = reader.ReadInt16();
+      if (version<0 || version>0) 
+      {
+        reader.Seek(start+size); 
+        return -1;
+      }
+      // read the data
+      var subVersion = reader.ReadInt16();
+      if (subVersion>=0) {
+        ClearCount();
+        var lineName=reader.ReadString();
+        angleRadians=reader.ReadDouble();
+        offset=reader.ReadDouble();
+        var lineDescription=reader.ReadString();
+        var lineCount=reader.ReadInt32();
+        // The count is bounded by the bytes left in the block, so a corrupt count cannot allocate
+        // far more entries than the block could hold before Initialize sizes every per-cabinet
+        // array.
+        if (lineCount<0 || lineCount>start+size-reader.GetPosition()) {
+          reader.Seek(start+size); 
+          return -1;
+        }
+        Initialize(lineName, lineDescription, lineCount);
+        for (var i=0; i<count; i++) {
+          labels[i]=reader.ReadString();
+          if (axes[i].Read(reader)!=0) {
+            reader.Seek(start+size); 
+            return -1;
+          }
+          if (details[i].Read(reader)!=0) {
+            reader.Seek(start+size); 
+            return -1;
+          }
+        }
+        // Sub-version 0 blocks stop after the labels and file handles. The enabled flags, notes
+        // and extra handles then keep the defaults set by Initialize: false, empty and fresh
+        // handles.
+        if (subVersion>=1) {
+          for (var i=0; i<count; i++) {
+            // Only bit 0 carries the enabled flag. Other bits are ignored so that later flag bits
+            // do not change how this value is read.
+            enabled[i]=(reader.ReadInt16() & 1)!=0;
+            notes[i]=reader.ReadString();
+            if (extras[i].Read(reader)!=0) {
+              reader.Seek(start+size); 
+              return -1;
+            }
+          }
+        }
+      }
+
+      // seek to end position
+      reader.Seek(start+size);
+      return 0;
+    }
+
+    public void Write(IBinaryWriter writer)
+    {
+      BlockWriter block=new BlockWriter(writer);
+      block.Begin();
+      short version=0;
+      writer.WriteInt16(version);
+      // Sub-version 2 is written. The reader handles any value of 1 or more the same way, so the
+      // enabled, note and extra section is read back.
+      short subVersion=2;
+      writer.WriteInt16(subVersion);
+      writer.WriteString(name);
+      writer.WriteDouble(angleRadians);
+      writer.WriteDouble(offset);
+      writer.WriteString(description);
+      writer.WriteInt32(count);
+      for (var i=0; i<count; i++) {
+        // Null labels are written as empty strings, so the reader always finds a string here.
+        if (labels[i]!=null) {
+          writer.WriteString(labels[i]);
+        } else {
+          writer.WriteString("");
+        }
+        // Each cabinet is written with an empty handle in the axis slot, followed by the detail
+        // handle.
+        FileHandle empty=new FileHandle();
+        empty.Write(writer);
+        details[i].Write(writer);
+      }
+      for (var i=0; i<count; i++) {
+        // The enabled flag is written as a 16-bit value holding 0 or 1, matching the bit test in
+        // Read.
+        writer.WriteInt16(enabled[i]?(short)1:(short)0);
+        writer.WriteString(notes[i]);
+        extras[i].Write(writer);
+      }
+      block.End();
+    }
+    object ICopyable.Copy()
+    {
+      return Duplicate();
+    }
+
+    internal static void RunSelfTest()
+    {
+      // This test builds a one-cabinet line with an offset and evaluates its first response at
+      // log10(100) = 2 on a 100-based axis.
+      var line= new SpectralLine("Test", 1, 0);
+      line.Offset=-5;
+      line.ClearCache();
+      var axis= new FrequencyAxis(100, 3, 21);
+      var element=line.GetResult(0, axis);
+      var frequency=Math.Log10(100);
+      double low, high;
+      ((IDirectivityData)element).Evaluate(frequency, out low, out high);
+    }
+  }
+
+  public class SpectralLineList : ItemList<SpectralLine>
+  {
+    public SpectralLineList Duplicate()
+    {
+      SpectralLineList ret= new SpectralLineList();
+      base.CopyTo(ret);
+      return ret;
+    }
+  }
+
+  public class SelectionState : IPersistable, BinaryRecord, IDescribable, ICopyable
+  {
+    private SourceSetting        setting;
+    private double               angle;
+    private SpectralLineList     lines=new SpectralLineList();
+    private SpeakerPreset.ArrayType2 arrayType=SpeakerPreset.ArrayType2.Loudspeaker;
+    private string               frameName="";
+    private string               roomCode="";
+
+    public SelectionState()
+      : base()
+    {
+    }
+
+    public void CopyTo(SelectionState target)
+    {
+      target.lines=lines.Duplicate();
+      target.arrayType=arrayType;
+      target.frameName=frameName;
+      target.roomCode=roomCode;
+      if (setting!=null) {
+        target.setting=setting.Clone();
+      }
+      target.Angle=angle;
+    }
+
+    public SelectionState Clone()
+    {
+      var ret=new SelectionState();
+      CopyTo(ret);
+      return ret;
+    }
+
+    public SpectralLineList Lines
+    {
+      get
+      {
+        return lines;
+      }
+    }
+
+    public double Angle
+    {
+      get
+      {
+        return angle;
+      }
+      set
+      {
+        angle=value;
+      }
+    }
+
+    public string GetFrameName()
+    {
+      return frameName;
+    }
+
+    public bool HasOwnSetting
+    {
+      get
+      {
+        return roomCode=="" && setting!=null;
+      }
+    }
+
+    public string GetLineName()
+    {
+      return roomCode;
+    }
+
+    public SourceSetting GetLineData()
+    {
+      return setting;
+    }
+
+    public SourceSetting ResolveLineData(ConfigDocument document)
+    {
+      SourceSetting ret=null;
+      // Without an own setting, the room code must name an existing room. Otherwise IndexOf gives
+      // an index that the room list cannot resolve.
+      if (!HasOwnSetting) {
+        var index=document.Rooms.IndexOf(roomCode);
+        ret=document.Rooms[index].Label;
+      } else {
+        ret=setting;
+      }
+      return ret;
+    }
+
+    public void GetAdjacentAngles(int index, out string previous, out string current)
+    {
+      // The first line connects to the frame itself, so the frame name acts as its predecessor.
+      if (index==0) {
+        previous=GetFrameName();
+      } else {
+        previous=Lines[index-1].GetName();
+      }
+      current=Lines[index].GetName();
+    }
+
+    public void FillLines(ConfigDocument document, int count)
+    {
+      var planner= new CabinetPlanner(document, GetFrameName());
+      var target=planner.ClampCabinets(count);
+      // Growing works from the last line. If the planner offers no label after it, that line is
+      // dropped and the attempt repeats. The new lines reuse the splay of the current last line.
+      if (target>Lines.Count) {
+        do {
+          var missing=target-Lines.Count;
+          var labels=planner.GetCabinetLabels(GetLastLineName(), missing);
+          if (labels.Count>0) {
+            var angles= new double[missing];
+            for (var i=0; i<missing; i++) {
+              // 57.29577951308232 is 180/pi. It turns the last line's splay from radians into
+              // degrees, because AppendLines expects degrees and converts them back.
+              angles[i]=Lines[Lines.Count-1].AngleRadians*57.29577951308232;
+            }
+            AppendLines(document, missing, planner, angles);
+            break;
+          } else {
+            Lines.RemoveAt(Lines.Count-1);
+            if (Lines.Count<0) break;
+          }
+        } while (true);
+      }
+      // Shrinking simply removes lines from the end until the clamped target is reached.
+      while (Lines.Count>target) {
+        Lines.RemoveAt(Lines.Count-1);
+      } 
+    }
+
+    public bool TrySelectFrame(ConfigDocument document, int index)
+    {
+      // A frame can only be chosen once the state is in line-array mode. SelectLineArray sets that
+      // mode before it calls this method.
+      if (arrayType!= SpeakerPreset.ArrayType2.LineArray) throw new Exception("Not initialized to line array!");
+      if (index>=document.Channels.Count || index<0) throw new ArgumentException("Bad frame index!");
+      string code = document.Channels[index].Code;
+      CabinetPlanner planner= new CabinetPlanner(document, code);
+        if (!planner.IsFeasible()) return false;
+      // Channels with Gain set allow up to eight cabinets and the others allow four. The planner
+      // may clamp this further.
+      int maximum = document.Channels[index].Gain?8:4;
+      int count = planner.ClampCabinets(maximum);
+        frameName=code;
+        Lines.Clear();
+      AppendLines(document, count, planner, GetDefaultAngles(count));
+      return true;
+    }
+
+    private static double[] GetDefaultAngles(int count)
+    {
+      // These are default splay angles in degrees for the first eight positions. Positions past
+      // eight stay at 0.
+      var defaults= new double[] { 0,0,0,0,2,4,6,8 };
+      var angles= new double[count];
+      // The loop is bounded by both lengths, so counts smaller or larger than eight are handled
+      // without overrun.
+      for (var i=0; i<defaults.Length && i<count; i++) {
+        angles[i]=defaults[i];
+      }
+      return angles;
+    }
+
+    private void AppendLines(ConfigDocument document, int count, CabinetPlanner planner, double[] angles)
+    {
+      for (var i=0; i<count; i++) {
+        var remaining = count-i;
+        var lastName = GetLastLineName();
+        var labels = planner.GetCabinetLabels(lastName, remaining);
+        if (labels.Count==0) throw new ArgumentException("Internal Error: Correct sequence of array elements could not be determined!"); 
+        // The previous cabinet type is kept when the planner allows it, so runs of the same
+        // cabinet stay together. Otherwise the first allowed label is taken.
+        string name = labels.Contains(lastName)?lastName:labels[0];
+        // 0.017453292519943295 is pi/180, which turns the degree angle into radians. AppendLine
+        // then snaps the value to the nearest angle the connection allows.
+        AppendLine(document, name, angles[i]*0.017453292519943295);
+      }
+    }
+
+    private void AppendLine(ConfigDocument document, string name, double angleRadians)
+    {
+      var lastName = GetLastLineName();
+      var index = document.SpeakerSystems.IndexOf(name);
+      SpectralLine line=null;
+      // Repeating the last cabinet type copies its line, including labels, notes and file handles,
+      // instead of resolving the box types again.
+      if (name==lastName && Lines.Count>0) {
+        line=Lines[Lines.Count-1].Duplicate();
+      } else {
+        line=new SpectralLine(name, document.SpeakerSystems[index].Boxes.Count, 0);
+        document.ResolveBoxType(line);
+      }
+      Lines.Add(line);
+      var connection = document.ConnectInOrder(lastName, name, GetFrameName());
+      if (connection<0) throw new ArgumentException("Internal Error: Correct sequence of array elements could not be determined!");
+      // The requested angle is replaced by one of the connection's discrete angles, so the stored
+      // splay is always a value the rigging offers.
+      var angleIndex= document.Connections[connection].FindAngleIndex(angleRadians);
+      var value = document.Connections[connection].Angles[angleIndex].Radians;
+      Lines[Lines.Count-1].AngleRadians=value;
+    }
+
+    private string GetLastLineName()
+    {
+      // With no lines yet, the frame name is the start of the chain.
+      var ret = GetFrameName();
+      if (Lines.Count>0) ret=Lines[Lines.Count-1].GetName();
+      return ret;
+    }
+
+    private void BuildLines(SourceSetting source, ConfigDocument document)
+    {
+      lines.Clear();
+      for (var i=0; i<source.Settings.Count; i++) {
+        var name = source.Settings[i].SpeakerName;
+        var index = document.SpeakerSystems.IndexOf(name);
+        // Each line gets one slot per box of the named speaker system. An unknown name gives an
+        // index the list cannot resolve.
+        lines.Add(new SpectralLine(name, document.SpeakerSystems[index].Boxes.Count, 0));
+        document.ResolveBoxType(lines[i]);
+      }
+    }
+
+    public void SelectFrame(int index, ConfigDocument document)
+    {
+      var room=document.Rooms[index];
+      roomCode=room.Code;
+        setting=null;
+      frameName="";
+      // Choosing a room makes the state a cluster that follows the room's source setting. It
+      // clears any own setting and frame.
+      arrayType= SpeakerPreset.ArrayType2.Cluster;
+      BuildLines(room.Label, document);
+    }
+
+    public void SelectLineData(SourceSetting source, ConfigDocument document)
+    {
+      roomCode="";
+      // An own setting only counts when the room code is empty, which is why the room code is
+      // cleared first.
+      setting=source;
+      frameName="";
+      arrayType= SpeakerPreset.ArrayType2.Cluster;
+      BuildLines(source, document);
+    }
+
+    public void SelectLineArray(SpeakerPreset preset)
+    {
+      if (preset.ArrayType!=SpeakerPreset.ArrayType2.LineArray) throw new ArgumentException("Not a line array!");
+      arrayType = SpeakerPreset.ArrayType2.LineArray;
+      var found=false;
+      // Frames are tried in channel order and the first feasible one wins. TrySelectFrame clears
+      // and rebuilds the lines for that frame.
+      for (var i=0; i<preset.Config.Channels.Count; i++) {
+        found=TrySelectFrame(preset.Config, i);
+        if (found) break;
+      }
+      if (!found) throw new ArgumentException("No valid frame found!");
+      roomCode="";
+      setting=null;
+      angle=0;
+    }
+
+    public void SelectLine(int index, SpeakerPreset preset)
+    {
+      roomCode="";
+      setting=null;
+      frameName="";
+      arrayType= SpeakerPreset.ArrayType2.Loudspeaker;
+      SpeakerSystem system=preset.Config.SpeakerSystems[index];
+      lines.Clear();
+      lines.Add(new SpectralLine(system.Code, system.Boxes.Count, 0));
+      preset.Config.ResolveBoxType(lines[0]);
+    }
+
+    public int Read(IBinaryReader reader)
+    {
+      long start=reader.GetPosition();
+      // read the size
+      var size=reader.ReadInt32();
+      // return if size == 0
+      if (size<=0) return -1;
+      // read the version
+      var version = reader.ReadInt16();
+      if (version<0 || version>0) 
+      {
+        reader.Seek(start+size); 
+        return -1;
+      }
+      // read the data
+      var subVersion = reader.ReadInt16();
+      if (subVersion>=0) {
+        angle=reader.ReadDouble();
+        var reserved=reader.ReadInt32();
+        frameName=reader.ReadString();
+        roomCode=reader.ReadString();
+        if (lines.Read(reader)!=0) {
+          reader.Seek(start+size); 
+          return -1;
+        }
+        if (subVersion>=1) {
+          var type=reader.ReadInt32();
+          switch (type) {
+            case 0:
+              arrayType = SpeakerPreset.ArrayType2.LineArray;
+              break;
+            case 1:
+              arrayType = SpeakerPreset.ArrayType2.Cluster;
+              break;
+            case 2:
+              arrayType = SpeakerPreset.ArrayType2.Loudspeaker;
+              break;
+            // Unknown array-type codes fail the read instead of guessing a mode.
+            default:
+              reader.Seek(start+size); 
+              return -1; 
+          }
+          // The own source setting follows only for clusters not tied to a room code. This matches
+          // the condition under which Write emits it, because HasOwnSetting also requires an empty
+          // room code.
+          if (roomCode=="" && arrayType== SpeakerPreset.ArrayType2.Cluster) {
+            setting=new SourceSetting();
+            if (setting.Deserialize(reader)!=0) {
+              reader.Seek(start+size); 
+              return -1;
+            }
+          }
+        }
+      }
+
+      // seek to end position
+      reader.Seek(start+size);
+      return 0;
+    }
+
+    public void Write(IBinaryWriter writer)
+    {
+      BlockWriter block= new BlockWriter(writer);
+      block.Begin();
+      short version = 0;
+      writer.WriteInt16(version);
+      short subVersion = 1;
+      writer.WriteInt16(subVersion);
+      writer.WriteDouble(angle);
+        // This reserved 32-bit field is always written as 0. Read reads it and ignores it.
+        int reserved = 0;
+        writer.WriteInt32(reserved);
+      writer.WriteString(frameName);
+      writer.WriteString(roomCode);
+      lines.Write(writer);
+      int type = 0;
+      // The enum is mapped to fixed codes, so the file format does not depend on the enum's
+      // numeric values. Read uses the same codes.
+      switch (arrayType) {
+        case SpeakerPreset.ArrayType2.LineArray:
+          type = 0;
+          break;
+        case SpeakerPreset.ArrayType2.Cluster:
+          type = 1;
+          break;
+        case SpeakerPreset.ArrayType2.Loudspeaker:
+          type = 2;
+          break;
+      }
+      writer.WriteInt32(type);
+      // This must stay in step with the read condition. A setting written here without the reader
+      // expecting it would still be skipped by the block-end seek, but it would never be loaded.
+      if (arrayType== SpeakerPreset.ArrayType2.Cluster && HasOwnSetting) {
+        setting.Serialize(writer);
+      }
+      block.End();
+    }
+    object ICopyable.Copy()
+    {
+      return Clone();
+    }
+  }
+}

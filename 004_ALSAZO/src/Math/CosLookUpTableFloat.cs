@@ -1,0 +1,104 @@
+using System;
+
+namespace ALSAZO.Math
+{
+    /// <summary>
+    /// Lookup table for cosine sampled every dPrecisionInRad radians over roughly -PI..PI; each
+    /// lookup returns the nearest sample as a float.
+    /// </summary>
+    public class CosLookUpTableFloat
+    {
+        #region Construction and Custom Methods
+
+        public static void CreateCosLookUpTableFloat(double dPrecisionInRad,                     // [in]
+                                                     out float[] faTable,
+                                                     out int lArrayOffset,
+                                                     out int lPointsPerRad,
+                                                     out double dAbsLimit)
+        {
+
+            dAbsLimit = System.Math.PI;
+            // One extra slot beyond PI/precision so rounding an angle of exactly +/-PI still lands
+            // inside the table. Example: precision 0.001 gives offset 3143 and 6286 entries.
+            lArrayOffset = (int)System.Math.Ceiling(System.Math.PI / dPrecisionInRad)+1;
+
+            // Rounded, so lookups are only exact when 1/precision is close to an integer.
+            lPointsPerRad = (int)System.Math.Round(1.0 / dPrecisionInRad);
+
+            int lLength = 2 * lArrayOffset;
+
+            faTable = new float[lLength];
+
+            for (int lIndex = 0; lIndex < lLength; lIndex++)
+            {
+                // Index lArrayOffset holds cos(0); index i holds cos((i - offset) * precision).
+                faTable[lIndex] = (float)System.Math.Cos((lIndex - lArrayOffset) * dPrecisionInRad);
+            }
+        }
+
+        private const double PI2 = 2.0 * System.Math.PI;
+        private const double PI2r = 1.0 / PI2;
+
+        private int vlArrayOffset;
+        private int vlPointsPerRad;
+        private double vdAbsLimit;
+        private float[] vfaTable;
+
+        private CosLookUpTableFloat()
+        { }
+
+        public CosLookUpTableFloat(double dPrecisionInRad)
+        {
+            CreateCosLookUpTableFloat(dPrecisionInRad,
+                                      out vfaTable,
+                                      out vlArrayOffset,
+                                      out vlPointsPerRad,
+                                      out vdAbsLimit);
+        }
+
+        public float Cos(double dAngleInRad)
+        {
+            int lIndex;
+
+            // Angles outside -PI..PI are reduced by the nearest multiple of 2*PI before indexing.
+            if (dAngleInRad > vdAbsLimit || dAngleInRad < -vdAbsLimit)
+            {
+                // Example: -7.0 rad plus 2*PI gives -0.717 rad, then scaled to table steps.
+                lIndex = vlArrayOffset + (int)System.Math.Round(vlPointsPerRad * (dAngleInRad - PI2 * System.Math.Round(dAngleInRad * PI2r)));
+            }
+            else
+            {
+                lIndex = vlArrayOffset + (int)System.Math.Round(dAngleInRad * vlPointsPerRad);
+            }
+
+            // No bounds check; NaN or infinite angles produce an out-of-range index and throw.
+            return vfaTable[lIndex];
+        }
+        #endregion
+
+        #region Debug Methods
+
+        /// <summary>
+        /// Compares table cosine with Math.Cos at 10 million random angles in -10..10 and keeps the
+        /// largest absolute error.
+        /// </summary>
+        private static void DebugTestInDepth()
+        {
+            CosLookUpTableFloat cTable = new CosLookUpTableFloat(0.00005);
+
+            double dMaxAbsDeviationFound = 0.0;
+
+            System.Random cRand = new Random();
+
+            for (int lIndex = 0; lIndex < 10000000; lIndex++)
+            {
+                double dAngle = (cRand.NextDouble() * 20) - 10;
+
+                double dAbsDeviation = System.Math.Abs(System.Math.Cos(dAngle) - cTable.Cos(dAngle));
+
+                dMaxAbsDeviationFound = System.Math.Max(dAbsDeviation, dMaxAbsDeviationFound);
+            }
+        }
+        #endregion
+    }
+}
