@@ -1,12 +1,11 @@
 using System;
 using System.Windows.Forms;
 
-using Toolkit.Base.IO;
-using Toolkit.Base.Graphics;
+using ALSAZO.Base.IO;
 using EASE.Base.GLL;
 using EASE.GUI;
 using EASE_GLLViewer;
-using s3b=Toolkit.Base;
+using s3b=ALSAZO.Base;
 
 internal static class Launcher
 {

@@ -3,9 +3,8 @@ using System.Text;
 using System.Windows.Forms;
 using Microsoft.Win32;
 
-using Toolkit.Base.MemoryStream;
-using Toolkit.Base.IO;
-using Toolkit.Base.Graphics;
+using ALSAZO.Base.MemoryStream;
+using ALSAZO.Base.IO;
 using EASE.GUI;
 
 namespace EASE_GLLViewer
