@@ -4,7 +4,7 @@ set -o pipefail
 cd "$(dirname "$0")/.."
 dotnet build tests/EASEGLLViewer.Tests.csproj -nologo -v q || exit 1
 runner=$(ls -d "${NUGET_PACKAGES:-$HOME/.nuget/packages}"/xunit.runner.console/2.9.3/tools/net48)/xunit.console.exe
-MONO_IOMAP=all xvfb-run -a mono "$runner" tests/bin/Debug/net48/EASEGLLViewer.Tests.dll -xml tests/bin/results.xml | tee tests/bin/runner.log
+MONO_IOMAP=all xvfb-run -a mono "$runner" tests/bin/Debug/net48/EASEGLLViewer.Tests.dll -parallel none -xml tests/bin/results.xml | tee tests/bin/runner.log
 rc=$?
 line=$(grep -o 'Total: [0-9]*, Errors: [0-9]*, Failed: [0-9]*, Skipped: [0-9]*' tests/bin/runner.log | tail -1)
 [ -n "$line" ] || { echo "0 passed, 1 failed"; exit 1; }

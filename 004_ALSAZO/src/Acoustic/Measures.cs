@@ -2,6 +2,7 @@ using System;
 
 namespace ALSAZO.Acoustic
 {
+	using Math = System.Math;
 	//! This class defines several functions that are helpful during room acoustic calculations
 	public class Measures
 	{

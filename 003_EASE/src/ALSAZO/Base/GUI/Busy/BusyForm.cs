@@ -18,9 +18,9 @@ namespace ALSAZO.Base.GUI.Busy
 	public class BusyForm : Form, IBusy
 	{
 		private BackgroundWorker backgroundWorker;
-		private BusyFunctionDelegate busyFunctionDelegate;
+		private Busy.BusyFunctionDelegate busyFunctionDelegate;
 		private DoWorkEventArgs		eventArgs;
-		private ProcessResult		processResult;
+		private Busy.ProcessResult		processResult;
 		private System.ComponentModel.IContainer components;
 		private System.Windows.Forms.Label lPercentage;
 		private System.Windows.Forms.Button bAbort;
@@ -65,15 +65,15 @@ namespace ALSAZO.Base.GUI.Busy
 			if ( e.Error != null )
 			{
 				this.sErrorText = e.Error.Message;
-				this.processResult = ProcessResult.Failed;
+				this.processResult = Busy.ProcessResult.Failed;
 			}
 			else if ( e.Cancelled )
 			{
-				this.processResult = ProcessResult.Failed;
+				this.processResult = Busy.ProcessResult.Failed;
 			}
 			else
 			{
-				this.processResult = ProcessResult.Success;
+				this.processResult = Busy.ProcessResult.Success;
 			}
 
 			// Closing ends ShowDialog in RunFunction, which then returns processResult.
@@ -89,7 +89,7 @@ namespace ALSAZO.Base.GUI.Busy
 		/// Blocks until the worker completes; the worker is started before ShowDialog so the form
 		/// is already modal while it runs.
 		/// </summary>
-		public ProcessResult RunFunction(BusyFunctionDelegate cpMainFunction, object cParameters)
+		public Busy.ProcessResult RunFunction(Busy.BusyFunctionDelegate cpMainFunction, object cParameters)
 		{
 			busyFunctionDelegate = cpMainFunction;
 
@@ -138,11 +138,11 @@ namespace ALSAZO.Base.GUI.Busy
 		}
 
 		// Supporting all Backgroun-Worker TaskQueues with a single collaborative one !!
-		public static ProcessResult RunWithBusy( BusyFunctionDelegate cBusyFunction, out string sErrorText, params object[] cParameters )
+		public static Busy.ProcessResult RunWithBusy( Busy.BusyFunctionDelegate cBusyFunction, out string sErrorText, params object[] cParameters )
 		{
 			BusyForm cBusyForm = new BusyForm();
 
-			ProcessResult eProcessResult = cBusyForm.RunFunction(cBusyFunction, cParameters);
+			Busy.ProcessResult eProcessResult = cBusyForm.RunFunction(cBusyFunction, cParameters);
 
 			sErrorText = cBusyForm.ErrorStringAbort;
 
