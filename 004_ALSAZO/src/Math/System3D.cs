@@ -1,4 +1,5 @@
 using System;
+using ALSAZO.Base.MemoryStream;
 
 namespace ALSAZO.Math
 {
@@ -22,6 +23,15 @@ namespace ALSAZO.Math
         {
             get { return m_cAngles; }
             set { m_cAngles = value; }
+        }
+
+        /// <summary>
+        /// The position record followed by the angles record.
+        /// </summary>
+        public void SaveToTarget(ISaveTarget cTarget)
+        {
+            m_cPosition.SaveToTarget(cTarget);
+            m_cAngles.SaveToTarget(cTarget);
         }
 
         public System3D CopyDeep()

@@ -1,4 +1,5 @@
 using System;
+using ALSAZO.Base.MemoryStream;
 
 namespace ALSAZO.Math
 {
@@ -57,6 +58,37 @@ namespace ALSAZO.Math
         public static Vector3D operator *(Vector3D cA, double dFactor)
         {
             return new Vector3D(cA[0] * dFactor, cA[1] * dFactor, cA[2] * dFactor);
+        }
+
+        /// <summary>
+        /// Segment: int16 0, int16 version 0, then the three values as doubles.
+        /// </summary>
+        public void SaveToTarget(ISaveTarget cTarget)
+        {
+            SaveSegment32 cSegment = new SaveSegment32(cTarget);
+            cSegment.Open();
+            cTarget.PutInt16(0);
+            cTarget.PutInt16(0);
+            for (int i = 0; i < 3; i++)
+                cTarget.PutDouble(m_daValue[i]);
+            cSegment.Close();
+        }
+
+        public int LoadFromSource(ILoadSource cSource)
+        {
+            long nAddr = cSource.GetAddr();
+            int nSize = cSource.GetInt32();
+            if (nSize <= 0)
+                return -1;
+            int nResult = -1;
+            if (cSource.GetInt16() == 0 && cSource.GetInt16() >= 0)
+            {
+                for (int i = 0; i < 3; i++)
+                    m_daValue[i] = cSource.GetDouble();
+                nResult = 0;
+            }
+            cSource.SetAddr(nAddr + nSize);
+            return nResult;
         }
     }
 }
