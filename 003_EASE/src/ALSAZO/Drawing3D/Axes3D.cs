@@ -140,7 +140,7 @@ namespace ALSAZO.Drawing3D
 		/// Each axis is drawn as one segment inside a single Lines block. Colour is set before each
 		/// vertex pair, so each pair takes its own axis colour.
 		/// </summary>
-		public void Render(Math.IRenderer3D cRenderTo, Math.IRenderParameters3D cScene)
+		public void Render(IRenderer3D cRenderTo, IRenderParameters3D cScene)
 		{
 			cRenderTo.BeginMode(BeginMode.Lines);
 
@@ -161,7 +161,7 @@ namespace ALSAZO.Drawing3D
 			cRenderTo.EndMode();
 		}
 
-		public void DrawLabels(ALSAZO.Math.IRenderer3D cRenderTo, double dHorInRad, double dVerInRad, int nViewWidthInPixels, int nViewHeightInPixels, double dRealViewWidth, double dRealViewHeight)
+		public void DrawLabels(IRenderer3D cRenderTo, double dHorInRad, double dVerInRad, int nViewWidthInPixels, int nViewHeightInPixels, double dRealViewWidth, double dRealViewHeight)
 		{
 
 		}

@@ -57,7 +57,7 @@ namespace ALSAZO.Drawing3D
 		/// <summary>
 		/// One begin/end pair emits exactly one segment, coloured once before both vertices.
 		/// </summary>
-		public void Render(Math.IRenderer3D cRenderTo, Math.IRenderParameters3D cScene)
+		public void Render(IRenderer3D cRenderTo, IRenderParameters3D cScene)
 		{
 			cRenderTo.BeginMode(BeginMode.Lines);
 			cRenderTo.Color3fv(m_cLineColor.RGBVectorF);
@@ -66,7 +66,7 @@ namespace ALSAZO.Drawing3D
 			cRenderTo.EndMode();
 		}
 
-		public void DrawLabels(ALSAZO.Math.IRenderer3D cRenderTo, double dHorInRad, double dVerInRad, int nViewWidthInPixels, int nViewHeightInPixels, double dRealViewWidth, double dRealViewHeight)
+		public void DrawLabels(IRenderer3D cRenderTo, double dHorInRad, double dVerInRad, int nViewWidthInPixels, int nViewHeightInPixels, double dRealViewWidth, double dRealViewHeight)
 		{
 
 		}

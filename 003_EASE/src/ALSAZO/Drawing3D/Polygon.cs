@@ -128,7 +128,7 @@ namespace ALSAZO.Drawing3D
 			}
 		}
 
-		public void Render(ALSAZO.Math.IRenderer3D cRenderTo, ALSAZO.Math.IRenderParameters3D cScene)
+		public void Render(IRenderer3D cRenderTo, IRenderParameters3D cScene)
 		{
 			// An empty polygon emits nothing, so no begin/end pair is sent to the renderer.
 			if (m_caPnts.Length == 0)
@@ -162,7 +162,7 @@ namespace ALSAZO.Drawing3D
 			cRenderTo.EndMode();
 		}
 
-		public void DrawLabels(ALSAZO.Math.IRenderer3D cRenderTo, double dHorInRad, double dVerInRad, int nViewWidthInPixels, int nViewHeightInPixels, double dRealViewWidth, double dRealViewHeight)
+		public void DrawLabels(IRenderer3D cRenderTo, double dHorInRad, double dVerInRad, int nViewWidthInPixels, int nViewHeightInPixels, double dRealViewWidth, double dRealViewHeight)
 		{
 
 		}

@@ -135,7 +135,7 @@ namespace EASE.GUI
             AxisYLeft.MinValue = (float)dMin;
             AxisYLeft.MaxValue = (float)dMax;
 
-            if (cSettings.AxisY.Ticks.AutoTicks == AxisTicksBase.EAutoTicks.Automatic)
+            if (cSettings.AxisY.Ticks.AutoTicks == AxisTicks.AutoTicksEnum.Auto)
             {
                 SetManualLabelsYPlot1(cSettings.AxisY.Ticks.GetTicks(dMin, dMax));
 			}
@@ -153,7 +153,7 @@ namespace EASE.GUI
             AxisYRight.MinValue = (float)dMin;
             AxisYRight.MaxValue = (float)dMax;
 
-            if (cSettings.AxisY2.Ticks.AutoTicks == AxisTicksBase.EAutoTicks.Automatic)
+            if (cSettings.AxisY2.Ticks.AutoTicks == AxisTicks.AutoTicksEnum.Auto)
             {
                 SetManualLabelsYPlot2(cSettings.AxisY2.Ticks.GetTicks(dMin, dMax));
             }
