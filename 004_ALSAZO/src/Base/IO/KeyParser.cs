@@ -95,7 +95,7 @@ namespace ALSAZO.Base.IO
 			while (i < sLine.Length)
 			{
 				char c = sLine[i];
-				if (c == ' ' || c == '\t' || c == ':')
+				if (c == ' ' || c == '\t' || c == ':' || c == ',')
 				{
 					i++;
 				}
@@ -109,7 +109,7 @@ namespace ALSAZO.Base.IO
 				}
 				else
 				{
-					int nEnd = sLine.IndexOfAny(new char[] { ' ', '\t', ':', '"' }, i);
+					int nEnd = sLine.IndexOfAny(new char[] { ' ', '\t', ':', ',', '"' }, i);
 					if (nEnd < 0)
 						nEnd = sLine.Length;
 					saItems.Add(sLine.Substring(i, nEnd - i));

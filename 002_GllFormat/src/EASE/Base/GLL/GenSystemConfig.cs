@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ALSAZO.Base;
-using ALSAZO.Base.Borrowed.Flx.Fcs;
 using ALSAZO.Base.MemoryStream;
 using ALSAZO.Base.Interfaces;
 using ALSAZO.Base.Generic;

@@ -28,7 +28,9 @@ namespace EASE.Base.GLL
             AES2Bandlimited = 2,
             IEC268     = 3,
             EIA426B    = 4,
-            STI2020    = 5
+            STI2020    = 5,
+            // pink noise over the audio band, the AES2 broadband signal
+            PinkNoise  = AES2Broadband
         }
 
         #endregion // enum InputSignalType

@@ -106,7 +106,11 @@ namespace EASE.Base.GLL
 			/// <summary>
 			/// Octave resolutions.
 			/// </summary>
-			Octave = 2
+			Octave = 2,
+			/// <summary>
+			/// The SPL response computed for an IEC 268-13 signal, stored at high resolution.
+			/// </summary>
+			IEC268_13SignalSPL = HighRes
 		}
 		/// <summary>
 		/// Get the label of a certain data type.

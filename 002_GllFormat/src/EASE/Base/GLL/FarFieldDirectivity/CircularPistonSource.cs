@@ -6,7 +6,6 @@ namespace EASE.Base.GLL.FarFieldDirectivity
     using ALSAZO.Math;
     using ALSAZO.SignalProc;
     using ALSAZO.SignalProc.Base;
-    using ALSAZO.SignalProc.Base.Interfaces;
 
     /// <summary>
     /// Far-field directivity of a flat circular piston of radius Radius (metres), modelled as

@@ -4,7 +4,6 @@ namespace EASE.Base.GLL.FarFieldDirectivity
     using ALSAZO.Base.MemoryStream;
     using ALSAZO.SignalProc;
     using ALSAZO.SignalProc.Base;
-    using ALSAZO.SignalProc.Base.Interfaces;
 
     /// <summary>
     /// Directivity without parameters; it stores only the segment header.
