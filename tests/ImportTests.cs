@@ -1,0 +1,152 @@
+using System;
+using System.Data;
+using System.Drawing;
+using System.Globalization;
+using System.IO;
+using System.Text;
+using System.Windows.Forms;
+
+using ALSAZO.Base;
+using ALSAZO.Base.GUI.Busy;
+using ALSAZO.Math.Balloon;
+using ALSAZO.SignalProc;
+using ALSAZO.SignalProc.Base;
+using EASE.Base.GLL;
+using EASE.GUI;
+using EASE.GUI.BalloonImport;
+using S3;
+using Xunit;
+
+public class ImportTests
+{
+	private static string NewFolder()
+	{
+		string sPath = Path.Combine(Path.GetTempPath(), "ImportTests" + Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;
+		Directory.CreateDirectory(sPath);
+		return sPath;
+	}
+
+	[Fact]
+	public void WaveImpulseGivesFlatLevelWithTimeOfFlightRemoved()
+	{
+		// 16 bit mono, 48 kHz: a half-scale impulse 2 ms late
+		short[] naSamples = new short[4096];
+		naSamples[96] = 16384;
+		MemoryStream cData = new MemoryStream();
+		BinaryWriter cWriter = new BinaryWriter(cData);
+		cWriter.Write(Encoding.ASCII.GetBytes("RIFF"));
+		cWriter.Write(36 + 2 * naSamples.Length);
+		cWriter.Write(Encoding.ASCII.GetBytes("WAVEfmt "));
+		cWriter.Write(16); cWriter.Write((short)1); cWriter.Write((short)1); cWriter.Write(48000); cWriter.Write(96000); cWriter.Write((short)2); cWriter.Write((short)16);
+		cWriter.Write(Encoding.ASCII.GetBytes("data"));
+		cWriter.Write(2 * naSamples.Length);
+		foreach (short n in naSamples)
+			cWriter.Write(n);
+		string sFile = NewFolder() + "impulse.wav";
+		File.WriteAllBytes(sFile, cData.ToArray());
+
+		foreach (double dMaxFreq in new double[] { 50000, 5000 })
+		{
+			bool bNorm;
+			TransferFunctionLsPs cTf;
+			ProcessResultInfo cInfo;
+			Assert.Equal(ProcessResult.Success, AudioFile.ReadSpectrumLP(sFile, AudioFile.Format.WAVE, dMaxFreq, 0.002, AudioFile.UnitGroup.Pa, out bNorm, out cTf, out cInfo));
+			LogSpectrumDefinition cDef;
+			double[] daLevel, daPhase;
+			double dDelay;
+			cTf.GetLevelPhase(out cDef, out daLevel, out daPhase, out dDelay);
+			Assert.True(cDef.GetFrequency(cDef.NumberOfBands - 1) <= dMaxFreq && cDef.GetFrequency(cDef.NumberOfBands) > System.Math.Min(dMaxFreq, 24000));
+			for (int i = 0; i < daLevel.Length; i++)
+			{
+				Assert.Equal(20 * System.Math.Log10(0.5), daLevel[i], 6);
+				Assert.Equal(0.0, daPhase[i], 6);
+			}
+		}
+	}
+
+	[Fact]
+	public void ImporterBuildsTheBalloonFromTextFilesRelativeToEachMeridiansAxisFile()
+	{
+		BalloonImportDescriptor cDescr = new BalloonImportDescriptor();
+		cDescr.BalloonResolution = new ResolutionDescriptor(Symmetry.Quarter, true, 90, 90);
+		cDescr.FileFormat = AudioFile.Format.LMS;
+		short[] naPar, naMer;
+		string[] saFiles = cDescr.GenerateFileList(out naPar, out naMer);
+		Assert.Equal(new string[] { "m00_p00", "m00_p90", "m90_p90", "m90_p00" }, Array.ConvertAll(saFiles, Path.GetFileNameWithoutExtension));
+
+		// the on-axis file of meridian 1 lies 4 dB below that of meridian 0
+		string sPath = NewFolder();
+		for (int i = 0; i < saFiles.Length; i++)
+		{
+			double dLevel = 90 - 4 * naMer[i] - 10 * naPar[i] - 2 * naMer[i] * naPar[i];
+			File.WriteAllText(sPath + saFiles[i], "Freq  dB  Deg\n" + string.Format(CultureInfo.InvariantCulture, "20 {0} 0\n20000 {0} 0\n", dLevel));
+		}
+		BalloonData cBalloon;
+		string sError;
+		new BalloonImporter().ImportBalloonData(cDescr, sPath, 0, out cBalloon, out sError);
+
+		Assert.Equal("", sError);
+		Assert.Equal(0.0, cBalloon.GetResponse(0, 0).GetLevelMax(), 9);
+		Assert.Equal(-10.0, cBalloon.GetResponse(0, 1).GetLevelMax(), 9);
+		Assert.Equal(-12.0, cBalloon.GetResponse(1, 1).GetLevelMin(), 9);
+	}
+
+	[Fact]
+	public void ImporterReportsAFileItCannotRead()
+	{
+		BalloonImportDescriptor cDescr = new BalloonImportDescriptor();
+		cDescr.BalloonResolution = new ResolutionDescriptor(Symmetry.Single, true, 90, 90);
+		cDescr.FileFormat = AudioFile.Format.Comet;
+		string sPath = NewFolder();
+		File.WriteAllBytes(sPath + cDescr.GetFirstFile(), new byte[] { 0, 1, 2, 255 });
+		BalloonData cBalloon;
+		string sError;
+		new BalloonImporter().ImportBalloonData(cDescr, sPath, 0, out cBalloon, out sError);
+
+		Assert.Contains("Comet", sError);
+	}
+
+	[Fact]
+	public void SpectrumTableEditIsClampedAndReturnedOnOk()
+	{
+		DataTable cTable = new DataTable();
+		cTable.Columns.Add("Band", typeof(string));
+		DataColumn cColumn = cTable.Columns.Add("Level", typeof(double));
+		cColumn.ExtendedProperties["Precision"] = 1;
+		cColumn.ExtendedProperties["MinimumLimit"] = -20.0;
+		cColumn.ExtendedProperties["MaximumLimit"] = 20.0;
+		cTable.Rows.Add("1k", 3.0);
+		DataTable cOriginal = cTable;
+
+		SpectrumTableForm cForm = new SpectrumTableForm();
+		cForm.Shown += delegate
+		{
+			DataGridView pGrid = (DataGridView)cForm.Controls.Find("fpSpread1", true)[0].Controls[0];
+			pGrid[0, 0].Value = "55";
+			Assert.Equal(new CDataFormatter(1).PrintDouble(20.0), pGrid[0, 0].Value);
+			((Button)cForm.Controls.Find("butOK", true)[0]).PerformClick();
+		};
+
+		Assert.Equal(0, cForm.ShowForm(ref cTable));
+		Assert.Equal(20.0, (double)cTable.Rows[0][1]);
+		Assert.Equal(3.0, (double)cOriginal.Rows[0][1]);
+	}
+
+	[Fact]
+	public void ResolutionDrawerMarksTheMeasuredArcInRed()
+	{
+		Bitmap cBitmap = new Bitmap(200, 200);
+		PictureBox pPicture = new PictureBox();
+		pPicture.Size = cBitmap.Size;
+		using (Graphics cGraphics = Graphics.FromImage(cBitmap))
+			BalloonResolutionDrawer.DrawParallelPlot(cGraphics, pPicture, new ResolutionDescriptor(Symmetry.Quarter, false, 10, 10),
+				BalloonImportDescriptor.StartingPoint.Left, new ALSAZO.Drawing3D.IRenderableIn2D[0]);
+
+		int nRed = 0;
+		for (int x = 0; x < cBitmap.Width; x++)
+			for (int y = 0; y < cBitmap.Height; y++)
+				if (cBitmap.GetPixel(x, y).ToArgb() == Color.Red.ToArgb())
+					nRed++;
+		Assert.True(nRed > 20);
+	}
+}
