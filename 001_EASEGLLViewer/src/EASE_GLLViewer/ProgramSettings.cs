@@ -351,8 +351,17 @@ namespace EASE_GLLViewer
 
       SaveToTarget(cTarget);
 
-      FileSystem.SaveBytes(FileSystem.AddDirSeparator(GetAppDataDirectory()) + _s_InitFileName,
-        cTarget.GetBytes());
+      try
+      {
+        // The folder may not exist yet on a first start.
+        System.IO.Directory.CreateDirectory(GetAppDataDirectory());
+        FileSystem.SaveBytes(FileSystem.AddDirSeparator(GetAppDataDirectory()) + _s_InitFileName,
+          cTarget.GetBytes());
+      }
+      catch
+      {
+        return SettingsCloseReturn.SaveFailed;
+      }
 
       return SettingsCloseReturn.Success;
     }

@@ -4,9 +4,6 @@ using System.Windows.Forms;
 
 using ALSAZO.Base.GUI;
 using EASE.Base.GLL;
-using S3.ComponentLib;
-using S3.ComponentLib.GLL;
-using S3.ComponentLib.GUI;
 using ALSAZO.Math;
 using ALSAZO.Math.Balloon;
 using ALSAZO.Acoustic.Air;

@@ -6,7 +6,6 @@ using System.IO;
 using EASE;
 using EASE.Base;
 using EASE.Base.GLL;
-using EASE.Resources;
 using ALSAZO.Base.GUI;
 using ALSAZO.Base.Generic;
 using ALSAZO.SignalProc;

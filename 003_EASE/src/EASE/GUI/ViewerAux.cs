@@ -5,6 +5,7 @@ using ALSAZO.Base.Generic;
 using ALSAZO.Base.GUI;
 using ALSAZO.Base.IO;
 using S3.Image;
+using S3.GUI;
 using ALSAZO.SignalProc;
 using ALSAZO.SignalProc.Base;
 using ALSAZO.Math;

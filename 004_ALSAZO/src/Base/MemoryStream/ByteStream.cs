@@ -35,8 +35,8 @@ namespace ALSAZO.Base.MemoryStream
 		/// </summary>
 		public void SetBytes(byte[] baData)
 		{
-			m_baData = (byte[])baData.Clone();
-			m_nLength = baData.Length;
+			m_baData = baData == null ? new byte[0] : (byte[])baData.Clone();
+			m_nLength = m_baData.Length;
 			m_nAddr = 0;
 		}
 

@@ -5,7 +5,6 @@ using ALSAZO.Base.IO;
 using ALSAZO.Base.MemoryStream;
 using ALSAZO.Base;
 using ALSAZO.Base.Interfaces;
-using EASE.Base.EASE4.WallMateriale4;
 
 namespace EASE.Base.EASE4
 {
@@ -16,8 +15,8 @@ namespace EASE.Base.EASE4
     public class Face : IFace, ILoadable, ISaveable
     {
         /// <summary>
-        /// These are single bits within Kind. They are set and cleared through Project.xi, so other
-        /// bits in Kind are left as they were.
+        /// These are single bits within Kind. They are set and cleared through Project.SetFlags, so
+        /// other bits in Kind are left as they were.
         /// </summary>
         public const int HasTwinBit = 1;
         public const int IsTwoFoldBit = 2;
@@ -39,8 +38,8 @@ namespace EASE.Base.EASE4
             cFace.tpLabel1 = "";
             cFace.tpLabel2 = "";
             // New faces start with shading on and the shading lock set.
-            cFace.Kind = Project.xi(cFace.Kind, Face.IsShadingBit, true);
-            cFace.Kind = Project.xi(cFace.Kind, Face.IsShadingLockedBit, true);
+            cFace.Kind = Project.SetFlags(cFace.Kind, Face.IsShadingBit, true);
+            cFace.Kind = Project.SetFlags(cFace.Kind, Face.IsShadingLockedBit, true);
             cFace.GroupL = "";
             cFace.GroupI = "";
 
@@ -144,31 +143,31 @@ namespace EASE.Base.EASE4
         public bool HasTwin
         {
             get { return ((cFace.Kind & HasTwinBit) != 0); }
-            set { cFace.Kind = Project.xi(cFace.Kind, HasTwinBit, value); }
+            set { cFace.Kind = Project.SetFlags(cFace.Kind, HasTwinBit, value); }
         }
 
         public bool IsTwoFold
         {
             get { return ((cFace.Kind & IsTwoFoldBit) != 0); }
-            set { cFace.Kind = Project.xi(cFace.Kind, IsTwoFoldBit, value); }
+            set { cFace.Kind = Project.SetFlags(cFace.Kind, IsTwoFoldBit, value); }
         }
 
         public bool IsShading
         {
             get { return ((cFace.Kind & Face.IsShadingBit) != 0); }
-            set { cFace.Kind = Project.xi(cFace.Kind, Face.IsShadingBit, value); }
+            set { cFace.Kind = Project.SetFlags(cFace.Kind, Face.IsShadingBit, value); }
         }
 
         public bool IsShadingLocked
         {
             get { return ((cFace.Kind & Face.IsShadingLockedBit) != 0); }
-            set { cFace.Kind = Project.xi(cFace.Kind, Face.IsShadingLockedBit, value); }
+            set { cFace.Kind = Project.SetFlags(cFace.Kind, Face.IsShadingLockedBit, value); }
         }
 
         public bool IsPartOfCase
         {
             get { return ((cFace.Kind & IsPartOfCaseBit) != 0); }
-            set { cFace.Kind = Project.xi(cFace.Kind, IsPartOfCaseBit, value); }
+            set { cFace.Kind = Project.SetFlags(cFace.Kind, IsPartOfCaseBit, value); }
         }
 
         public int CoatFace

@@ -21,7 +21,7 @@ namespace EASE.Base.EASE4
 		{
 			Wall wall = new Wall();
 			Wall.WallType40 wallType = default(Wall.WallType40);
-			EASE.Base.EASE3.Wall.WallType30 wallType3 = cWall3.adf;
+			EASE.Base.EASE3.Wall.WallType30 wallType3 = cWall3.MyWalls;
 			wallType.Label = wallType3.Label.Trim();
 			wallType.Descr = wallType3.Descr.Trim();
 			wallType.Kind = wallType3.Kind;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using ALSAZO.Base.IO;
-using S3.Sys;
 using ALSAZO.Math;
 
 namespace EASE.Base.EASE4

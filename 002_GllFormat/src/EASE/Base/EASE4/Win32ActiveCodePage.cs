@@ -23,6 +23,21 @@ namespace EASE.Base.EASE4
 		{
 			Win32ActiveCodePage.activeEncoding = encoding;
 		}
-		private static Encoding activeEncoding = Encoding.GetEncoding((int)Win32ActiveCodePage.GetActiveCodePage());
+		private static Encoding activeEncoding = Win32ActiveCodePage.GetActiveEncoding();
+		/// <summary>
+		/// Where Kernel32 has no GetACP (Mono off Windows), the runtime's default ANSI encoding
+		/// stands for the active code page.
+		/// </summary>
+		private static Encoding GetActiveEncoding()
+		{
+			try
+			{
+				return Encoding.GetEncoding((int)Win32ActiveCodePage.GetActiveCodePage());
+			}
+			catch (System.TypeLoadException) // no Kernel32.dll or no GetACP in it
+			{
+				return Encoding.Default;
+			}
+		}
 	}
 }

@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 using System.Linq;
-using S3;
 using ALSAZO.Base;
 using ALSAZO.Math;
 using ALSAZO.Math.Balloon;
@@ -9,7 +8,6 @@ using ALSAZO.Base.IO;
 using ALSAZO.SignalProc;
 using ALSAZO.SignalProc.Base;
 using ALSAZO.SignalProc.Data;
-using EASE.Base.EASE4.Horn;
 using EASE.Base.EASE4;
 using ALSAZO.Acoustic.LoudspeakerBalloon;
 using System.Windows.Forms;
@@ -28,13 +26,25 @@ namespace EASE.Base.GLL
     public class BasicSourceDefinition
     {
 
-        public enum FileFormat { EASE42_SPK = 0, EASE_XHN = 1, CADP2_GDF = 2, ULYSSES_UNF = 3, CLF_TAB = 4, EASE_GSS = 5};
+        public enum FileFormat { EASE42_SPK = 0, EASE_XHN = 1, CADP2_GDF = 2, ULYSSES_UNF = 3, CLF_TAB = 4, EASE_GSS = 5,
+            // the export choices: the source definition itself (GSS), or an SPK balloon on the bands named
+            Source = 6, Balloon_LogSpec_LspkOctavesAndThirds = 7, Balloon_LogSpec_UncorrectedOctavesAndThirds = 8,
+            Balloon_LogSpec_UncorrectedOctaves = 9, Balloon_LogSpec_LspkExportedOctaves = 10, Balloon_LogSpec_LspkOctaves = 11 };
+
+        private static FileFormat GetBaseFormat(FileFormat eFormat)
+        {
+            if (eFormat == FileFormat.Source)
+                return FileFormat.EASE_GSS;
+            return (eFormat > FileFormat.Source) ? FileFormat.EASE42_SPK : eFormat;
+        }
 
 
         #region File support
 
         public static string GetFormatLabel(FileFormat eFormat)
         {
+            if (eFormat >= FileFormat.Source)
+                return GetFormatLabel(GetBaseFormat(eFormat)) + " - " + eFormat.ToString().Replace('_', ' ');
             switch (eFormat)
             {
                 case FileFormat.EASE42_SPK: return Res.FileImEx_EASE42_SPK;
@@ -50,7 +60,7 @@ namespace EASE.Base.GLL
 
         public static string GetFormatFileExtension(FileFormat eFormat)
         {
-            switch (eFormat)
+            switch (GetBaseFormat(eFormat))
             {
                 case FileFormat.EASE42_SPK: return Res.FileExt_PrefixDot+Res.FileExt_EASE42_SPK;
                 case FileFormat.EASE_XHN: return Res.FileExt_PrefixDot + Res.FileExt_EASE_XHN;
@@ -565,6 +575,7 @@ namespace EASE.Base.GLL
             out string sError,
             out string sWarning)
         {
+            eFormat = GetBaseFormat(eFormat);
             string sExt = GetFormatFileExtension(eFormat);
             // The path's extension is always replaced by the one for the chosen format, whatever
             // the caller passed.

@@ -464,7 +464,7 @@ namespace EASE.Base.GLL
                                     SystemType systemType;
                                     // The class text must parse to one of the known system types,
                                     // otherwise header reading stops here.
-                                    if( ParseSystemClass( reader.CurrLine.GetItemString(4), out systemType ) == ProcessResult.Failure )
+                                    if( GenSystemImEx.ParseSystemClass( reader.CurrLine.GetItemString(4), out systemType ) == GenSystemImEx.ParseResult.Failure )
                                         error = "Wrong System Type, must be <LA>, <CL> or <LS>.";
                                     else
                                     {
@@ -1151,9 +1151,9 @@ namespace EASE.Base.GLL
             text = GetLabel( FileLabel.Configuration, true);
             writer.WriteLine(text);
             
-            // The system class is written through SystemClassToString so that ParseSystemClass can
+            // The system class is written through GenSystemImEx so that ParseSystemClass can
             // read it back.
-            text = GetLabel( FileLabel.UsedSystem, true) +", "+ Text.AddQuotes( header.SystemLabel ) +", "+ Text.AddQuotes( header.SystemKey ) +", "+ Text.AddQuotes( SystemClassToString(header.SystemType) ) +", "+ FormatDouble( header.SystemVersion ) +", "+ Text.AddQuotes( header.SystemCompany );
+            text = GetLabel( FileLabel.UsedSystem, true) +", "+ Text.AddQuotes( header.SystemLabel ) +", "+ Text.AddQuotes( header.SystemKey ) +", "+ Text.AddQuotes( GenSystemImEx.SystemClassToString(header.SystemType) ) +", "+ FormatDouble( header.SystemVersion ) +", "+ Text.AddQuotes( header.SystemCompany );
             writer.WriteLine(Indent(1) + text);
 
             switch( header.SystemType )
@@ -1348,44 +1348,6 @@ namespace EASE.Base.GLL
 					version = 1.01;
 				}
 			}
-        }
-
-        /// <summary>
-        /// "LA", "CL" or "LS"; any other text fails and gives Loudspeaker.
-        /// </summary>
-        private static ProcessResult ParseSystemClass(string text, out SystemType kind)
-        {
-            switch (text)
-            {
-                case "LA":
-                    kind = SystemType.LineArray;
-                    break;
-                case "CL":
-                    kind = SystemType.Cluster;
-                    break;
-                case "LS":
-                    kind = SystemType.Loudspeaker;
-                    break;
-                default:
-                    kind = SystemType.Loudspeaker;
-                    return ProcessResult.Failure;
-            }
-            return ProcessResult.Success;
-        }
-
-        private static string SystemClassToString(SystemType kind)
-        {
-            switch (kind)
-            {
-                case SystemType.LineArray:
-                    return "LA";
-                case SystemType.Cluster:
-                    return "CL";
-                case SystemType.Loudspeaker:
-                    return "LS";
-                default:
-                    return "";
-            }
         }
 
         public static ProcessResult WriteSystemToPath( string path, GenSystem preset, GenSystemConfig selection )

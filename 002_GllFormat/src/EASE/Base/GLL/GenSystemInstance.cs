@@ -350,7 +350,7 @@ namespace EASE.Base.GLL
             double[] minima = new double[def.NumberOfBands];
             for (int i = 0; i < Setup.Boxes.Count; i++)
             {
-                SignalSpectrumLs levels = GetElemMaxInputVoltageSpectrum(i, def).Resample(def);
+                SignalSpectrumLs levels = GetElemMaxInputVoltageSpectrum(i, def);
                 levels.GetLevel(out var levelDef, out var values);
                 for (int j = 0; j < def.NumberOfBands; j++)
                 {

@@ -1,5 +1,4 @@
 using System.Data;
-using S3.PresentationLocalization;
 using ALSAZO.SignalProc;
 using ALSAZO.SignalProc.Base;
 using ALSAZO.Math;
