@@ -1,3 +1,5 @@
+[assembly: System.Reflection.AssemblyVersion(AssemblyConstants.Version)]
+
 internal static class AssemblyConstants
 {
 	/// <summary>

@@ -573,6 +573,17 @@ namespace EASE.GUI
 		}
 
 		/// <summary>
+		/// Redraws the control with its views, which lie one panel deeper than the children that
+		/// Mono's Refresh reaches.
+		/// </summary>
+		// -----------------------------------------------------
+		public override void Refresh()
+		{
+			panelControls.Invalidate(true);
+			base.Refresh();
+		}
+
+		/// <summary>
 		/// Gets or sets the TF overlay sub mode.
 		/// </summary>
 		// -----------------------------------------------------
@@ -1258,8 +1269,16 @@ namespace EASE.GUI
 
 				// Send metafile data to clipboard---------------------
 
-				if (!ClipboardMetafileHelper.PutEnhMetafileOnClipboard(this.Handle, mf))
-					return false;
+				try
+				{
+					if (!ClipboardMetafileHelper.PutEnhMetafileOnClipboard(this.Handle, mf))
+						return false;
+				}
+				catch (TypeLoadException)
+				{
+					// Without the Win32 metafile clipboard (Mono) the graph goes as a bitmap.
+					System.Windows.Forms.Clipboard.SetImage(GetBitmap());
+				}
 			}
 			else
 			{
