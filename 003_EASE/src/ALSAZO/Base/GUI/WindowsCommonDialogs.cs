@@ -73,15 +73,18 @@ namespace ALSAZO.Base.GUI
 				}
 				catch (ArgumentException)
 				{
-					// Not a "text|pattern" list (a hidden text's placeholder, say): offer the
-					// given file's extension and all files instead.
+					// Not a "text|pattern" list (a hidden text's placeholder, say): offer two
+					// choices under that name, the given file's extension and all files, so that
+					// the caller's first and second filter can still be chosen.
 					string sExt = FileSystem.GetFileExtension(sFile ?? "", false);
-					cDialog.Filter = (sExt.Length > 0 ? "*." + sExt + "|*." + sExt + "|" : "") + "*.*|*.*";
+					cDialog.Filter = sFilter + " (1)|*." + (sExt.Length > 0 ? sExt : "*") + "|" + sFilter + " (2)|*.*";
 				}
 				cDialog.FilterIndex = nFilterIndex;
 
 				if (cDialog.ShowDialog(cOwner) != DialogResult.OK)
 					return false;
+				// Lets the dialog's window go before the caller copies the view from the screen.
+				Application.DoEvents();
 
 				sPath = FileSystem.AddDirSeparator(Path.GetDirectoryName(cDialog.FileName));
 				sFile = Path.GetFileName(cDialog.FileName);

@@ -76,8 +76,12 @@ namespace ALSAZO.Base.GUI.Busy
 				this.processResult = Busy.ProcessResult.Success;
 			}
 
-			// Closing ends ShowDialog in RunFunction, which then returns processResult.
-			this.Close(); 
+			// Closing ends ShowDialog in RunFunction, which then returns processResult. A worker
+			// that ends before the dialog is shown closes it once it is (Mono shows it later).
+			if (this.Visible)
+				this.Close();
+			else
+				this.Shown += delegate { this.Close(); };
 		}
 
 		private void BackgroundWorkerProgressChanged( object sender, ProgressChangedEventArgs e )
