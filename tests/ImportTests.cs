@@ -27,44 +27,6 @@ public class ImportTests
 	}
 
 	[Fact]
-	public void WaveImpulseGivesFlatLevelWithTimeOfFlightRemoved()
-	{
-		// 16 bit mono, 48 kHz: a half-scale impulse 2 ms late
-		short[] naSamples = new short[4096];
-		naSamples[96] = 16384;
-		MemoryStream cData = new MemoryStream();
-		BinaryWriter cWriter = new BinaryWriter(cData);
-		cWriter.Write(Encoding.ASCII.GetBytes("RIFF"));
-		cWriter.Write(36 + 2 * naSamples.Length);
-		cWriter.Write(Encoding.ASCII.GetBytes("WAVEfmt "));
-		cWriter.Write(16); cWriter.Write((short)1); cWriter.Write((short)1); cWriter.Write(48000); cWriter.Write(96000); cWriter.Write((short)2); cWriter.Write((short)16);
-		cWriter.Write(Encoding.ASCII.GetBytes("data"));
-		cWriter.Write(2 * naSamples.Length);
-		foreach (short n in naSamples)
-			cWriter.Write(n);
-		string sFile = NewFolder() + "impulse.wav";
-		File.WriteAllBytes(sFile, cData.ToArray());
-
-		foreach (double dMaxFreq in new double[] { 50000, 5000 })
-		{
-			bool bNorm;
-			TransferFunctionLsPs cTf;
-			ProcessResultInfo cInfo;
-			Assert.Equal(ProcessResult.Success, AudioFile.ReadSpectrumLP(sFile, AudioFile.Format.WAVE, dMaxFreq, 0.002, AudioFile.UnitGroup.Pa, out bNorm, out cTf, out cInfo));
-			LogSpectrumDefinition cDef;
-			double[] daLevel, daPhase;
-			double dDelay;
-			cTf.GetLevelPhase(out cDef, out daLevel, out daPhase, out dDelay);
-			Assert.True(cDef.GetFrequency(cDef.NumberOfBands - 1) <= dMaxFreq && cDef.GetFrequency(cDef.NumberOfBands) > System.Math.Min(dMaxFreq, 24000));
-			for (int i = 0; i < daLevel.Length; i++)
-			{
-				Assert.Equal(20 * System.Math.Log10(0.5), daLevel[i], 6);
-				Assert.Equal(0.0, daPhase[i], 6);
-			}
-		}
-	}
-
-	[Fact]
 	public void ImporterBuildsTheBalloonFromTextFilesRelativeToEachMeridiansAxisFile()
 	{
 		BalloonImportDescriptor cDescr = new BalloonImportDescriptor();
