@@ -77,11 +77,12 @@ namespace ALSAZO.Base.GUI.Busy
 			}
 
 			// Closing ends ShowDialog in RunFunction, which then returns processResult. A worker
-			// that ends before the dialog is shown closes it once it is (Mono shows it later).
+			// that ends before the dialog is shown closes it once it is; the dialog result closes
+			// it also where Mono ignores Close on a dialog over another modal one.
 			if (this.Visible)
-				this.Close();
+				this.DialogResult = DialogResult.OK;
 			else
-				this.Shown += delegate { this.Close(); };
+				this.Shown += delegate { this.DialogResult = DialogResult.OK; };
 		}
 
 		private void BackgroundWorkerProgressChanged( object sender, ProgressChangedEventArgs e )
