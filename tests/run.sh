@@ -4,9 +4,14 @@ set -o pipefail
 cd "$(dirname "$0")/.."
 dotnet build tests/EASEGLLViewer.Tests.csproj -nologo -v q || exit 1
 runner=$(ls -d "${NUGET_PACKAGES:-$HOME/.nuget/packages}"/xunit.runner.console/2.9.3/tools/net48)/xunit.console.exe
-MONO_IOMAP=all xvfb-run -a mono "$runner" tests/bin/Debug/net48/EASEGLLViewer.Tests.dll -parallel none -xml tests/bin/results.xml | tee tests/bin/runner.log
-rc=$?
-line=$(grep -o 'Total: [0-9]*, Errors: [0-9]*, Failed: [0-9]*, Skipped: [0-9]*' tests/bin/runner.log | tail -1)
+# Mono itself has been seen to crash now and then before the runner's summary; such a run, with
+# no summary, is repeated once.
+for try in 1 2; do
+  MONO_IOMAP=all xvfb-run -a mono "$runner" tests/bin/Debug/net48/EASEGLLViewer.Tests.dll -parallel none -xml tests/bin/results.xml | tee tests/bin/runner.log
+  rc=$?
+  line=$(grep -o 'Total: [0-9]*, Errors: [0-9]*, Failed: [0-9]*, Skipped: [0-9]*' tests/bin/runner.log | tail -1)
+  [ -n "$line" ] && break
+done
 [ -n "$line" ] || { echo "0 passed, 1 failed"; exit 1; }
 read total errors failed skipped <<<"$(echo "$line" | tr -dc '0-9 ' | tr -s ' ')"
 echo "$((total - errors - failed - skipped)) passed, $((failed + errors)) failed, $skipped skipped"
