@@ -117,7 +117,6 @@ public class DrawingBalloonTests
         public void EndMode() { }
         public void Color3f(float r, float g, float b) { }
         public void Color3fv(float[] rgb) { }
-        public void PointSize(float size) { }
         public void EdgeFlag(bool b) { }
         public void PolygonMode(DrawBufferMode eFace, PolygonMode eMode) { }
         public void FrontFace(FrontFaceDirection e) { }
@@ -128,16 +127,11 @@ public class DrawingBalloonTests
         public void Rotatef(float a, float x, float y, float z) { }
         public void Translatef(double x, double y, double z) { }
         public void ViewPort(int x, int y, int w, int h) { }
-        public void Clear(AttributeBit e) { }
-        public void ClearColor(float r, float g, float b, float a) { }
-        public void Enable(GetTarget e) { }
-        public void ShadeModel(ShadingModel e) { }
         public int GenLists(int range) { return 1; }
         public void NewList(int list, ListMode e) { }
         public void EndList() { }
         public void CallList(int list) { }
         public void DeleteLists(int list, int range) { }
-        public void Flush() { }
         public void fntPrintAt(ref string s, ref float x, ref float y, ref float z) { }
     }
 

@@ -11,7 +11,6 @@ namespace ALSAZO.Drawing3D
 		void Vertex3d(double x, double y, double z);
 		void Color3f(float r, float g, float b);
 		void Color3fv(float[] rgb);
-		void PointSize(float size);
 		void EdgeFlag(bool bFlag);
 		void PolygonMode(DrawBufferMode eFace, PolygonMode eMode);
 		void FrontFace(FrontFaceDirection eDirection);
@@ -22,16 +21,11 @@ namespace ALSAZO.Drawing3D
 		void Rotatef(float angle, float x, float y, float z);
 		void Translatef(double x, double y, double z);
 		void ViewPort(int x, int y, int width, int height);
-		void Clear(AttributeBit eMask);
-		void ClearColor(float red, float green, float blue, float alpha);
-		void Enable(GetTarget eTarget);
-		void ShadeModel(ShadingModel eModel);
 		int GenLists(int range);
 		void NewList(int list, ListMode eMode);
 		void EndList();
 		void CallList(int list);
 		void DeleteLists(int list, int range);
-		void Flush();
 		void fntPrintAt(ref string text, ref float x, ref float y, ref float z);
 	}
 }

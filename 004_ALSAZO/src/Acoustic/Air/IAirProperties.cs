@@ -10,10 +10,6 @@ namespace ALSAZO.Acoustic.Air
     {
         /// <summary>Relative humidity in %.</summary>
         double Humidity { get; set; }
-        /// <summary>Temperature in degrees Celsius.</summary>
-        double Temperature { get; set; }
-        /// <summary>Static pressure in kPa.</summary>
-        double Pressure { get; set; }
         /// <summary>Speed of sound in m/s.</summary>
         double SpeedOfSound { get; }
         /// <summary>Air absorption in dB per metre at the centre frequency of each band.</summary>

@@ -12,13 +12,6 @@ namespace EASE.Base.GLL
 	public  partial class BoxType
 	{
 		/// <summary>
-		/// Same as the full overload with null passed as its fourth argument.
-		/// </summary>
-		public void GetResponseAt(Vector3D p,IAirProperties calcMode,Element soundTemplates,LogSpectrumDefinition m,out TransferFunctionLsPs o)
-		{
-			GetResponseAt(p,calcMode,soundTemplates,null,m,out o);
-		}
-		/// <summary>
 		/// Sums the sources (all, or those listed in ind) at the point p given in box coordinates.
 		/// Each source gives its on-axis response times its directivity toward p, times the sum
 		/// filter of the element, less 20*log10(r) for the distance r from the reference distance,
