@@ -297,7 +297,7 @@ namespace S3
 					j++;
 				int j2 = System.Math.Min(j + 1, daFreq.Length - 1);
 				if (j2 > j)
-					dFraction = System.Math.Max(0, System.Math.Min(1, System.Math.Log(dFreq / daFreq[j]) / System.Math.Log(daFreq[j2] / daFreq[j])));
+					dFraction = ALSAZO.Math.Base.EnforceLimits(System.Math.Log(dFreq / daFreq[j]) / System.Math.Log(daFreq[j2] / daFreq[j]), 0.0, 1.0);
 				daLevel[i] = daLevelIn[j] + dFraction * (daLevelIn[j2] - daLevelIn[j]);
 				daPhase[i] = (daPhaseIn[j] + dFraction * (daPhaseIn[j2] - daPhaseIn[j]) + 360 * dFreq * dTimeOfFlight) * System.Math.PI / 180;
 			}

@@ -195,7 +195,7 @@ namespace EASE_GLLViewer
 
     // -- Ini file methods --
 
-    static string _s_DefaultPictFmt = FileSystem.IMAGEFILE_FORMATS[(int)FileSystem.EImageFileFormat.PNG].Key;
+    static string _s_DefaultPictFmt = ALSAZO.Drawing.Imaging.ImageFile.GetFileDefaultExtension(ALSAZO.Drawing.Imaging.ImageFileFormat.Png);
     public static string DefaultPictureFileExtension
     {
       get

@@ -276,7 +276,7 @@ namespace ALSAZO.SignalProc
 			if (cSource.GetInt16() == 0 && cSource.GetInt16() >= 0)
 			{
 				int nBytes = cSource.GetInt32();
-				StreamReader cReader = new StreamReader(new System.IO.MemoryStream(cSource.GetByteArray(System.Math.Max(0, System.Math.Min(nBytes, nLength)))));
+				StreamReader cReader = new StreamReader(new System.IO.MemoryStream(cSource.GetByteArray(ALSAZO.Math.Base.EnforceLimits(nBytes, 0, nLength))));
 				if (GenericFilterBankImEx.ImportGenericFilterBank(cReader, out cBank, out cInfo) == ProcessResult.Success)
 				{
 					m_bByPass = cBank.m_bByPass;

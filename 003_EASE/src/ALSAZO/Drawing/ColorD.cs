@@ -76,7 +76,7 @@ namespace ALSAZO.Drawing
 
 		static int ToByte(double d)
 		{
-			return (int)System.Math.Round(255.0 * System.Math.Max(0.0, System.Math.Min(1.0, d)));
+			return (int)System.Math.Round(255.0 * Math.Base.EnforceLimits(d, 0.0, 1.0));
 		}
 	}
 }

@@ -64,7 +64,7 @@ namespace ALSAZO.Drawing
 		{
 			// Position on the ramp 0..1; an empty scale shows everything at its low end.
 			double dPos = m_dMax > m_dMin ? (dValue - m_dMin) / (m_dMax - m_dMin) : 0;
-			dPos = System.Math.Max(0.0, System.Math.Min(1.0, dPos)) * (s_caRamp.Length - 1);
+			dPos = Math.Base.EnforceLimits(dPos, 0.0, 1.0) * (s_caRamp.Length - 1);
 			int i = System.Math.Min((int)dPos, s_caRamp.Length - 2);
 			double f = dPos - i;
 			ColorD c0 = s_caRamp[i];

@@ -59,7 +59,7 @@ namespace S3.GUI
 		{
 			double dSpan = m_cAxisValues.OuterValue - m_cAxisValues.CenterValue;
 			double dRel = dSpan != 0 ? (dValue - m_cAxisValues.CenterValue) / dSpan : 0;
-			double dRadius = fRadius * System.Math.Max(0.0, System.Math.Min(1.0, dRel));
+			double dRadius = fRadius * ALSAZO.Math.Base.EnforceLimits(dRel, 0.0, 1.0);
 			double dAngle = dAngleDeg * System.Math.PI / 180;
 			return new PointF((float)(pCenter.X + dRadius * System.Math.Sin(dAngle)), (float)(pCenter.Y - dRadius * System.Math.Cos(dAngle)));
 		}

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.IO;
 
 namespace ALSAZO.Base.IO
@@ -8,22 +7,6 @@ namespace ALSAZO.Base.IO
 	/// </summary>
 	public static class FileSystem
 	{
-		public enum EImageFileFormat { BMP, GIF, JPG, PNG, TIF, WMF, EMF }
-
-		/// <summary>
-		/// Extension (key) and description of each EImageFileFormat, in its order.
-		/// </summary>
-		public static readonly KeyValuePair<string, string>[] IMAGEFILE_FORMATS =
-		{
-			new KeyValuePair<string, string>("bmp", "Windows Bitmap Format"),
-			new KeyValuePair<string, string>("gif", "Graphics Interchange Format"),
-			new KeyValuePair<string, string>("jpg", "Joint Photographic Experts Group Format"),
-			new KeyValuePair<string, string>("png", "Portable Network Graphics Format"),
-			new KeyValuePair<string, string>("tif", "Tag Image File Format"),
-			new KeyValuePair<string, string>("wmf", "Windows Metafile Format"),
-			new KeyValuePair<string, string>("emf", "Enhanced Metafile Format")
-		};
-
 		public static string AddDirSeparator(string sPath)
 		{
 			if (sPath.EndsWith(Path.DirectorySeparatorChar.ToString()) || sPath.EndsWith(Path.AltDirectorySeparatorChar.ToString()))

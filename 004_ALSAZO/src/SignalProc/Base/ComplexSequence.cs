@@ -168,12 +168,6 @@ namespace ALSAZO.SignalProc.Base
 	/// </summary>
 	public static class CWrapNSP
 	{
-		public static void MultiplyInPlace(double dFactor, double[] daData)
-		{
-			for (int i = 0; i < daData.Length; i++)
-				daData[i] *= dFactor;
-		}
-
 		/// <summary>
 		/// Converts nCount shorts, starting at nFirstSrc of an array, to doubles scaled by
 		/// 2^-nScaleExp; the bit width is that of the source and needs no handling.

@@ -415,7 +415,7 @@ namespace ALSAZO.SignalProc.Base {
 					daData = ALSAZO.Math.ArrayMath.Copy(cnnRecordD);
 					// The scale is applied to the copy and the stored array is left unchanged, and
 					// a scale of exactly 1 skips the multiply.
-					if(crtDescr.PrecisionScale != 1.0) CWrapNSP.MultiplyInPlace(crtDescr.PrecisionScale, daData);
+					if(crtDescr.PrecisionScale != 1.0) ALSAZO.Math.ArrayMath.Multiply(daData, crtDescr.PrecisionScale);
 					return;
 				default:
 					daData = new double[Count];
@@ -461,7 +461,7 @@ namespace ALSAZO.SignalProc.Base {
 					daData = null;
 					return;
 			}
-			if(crtDescr.PrecisionScale != 1.0) CWrapNSP.MultiplyInPlace(crtDescr.PrecisionScale, daData);
+			if(crtDescr.PrecisionScale != 1.0) ALSAZO.Math.ArrayMath.Multiply(daData, crtDescr.PrecisionScale);
 		}
 
 		/// <summary>

@@ -129,11 +129,7 @@ namespace EASE.Base.Geometry
         public void Render2D(ColorD cColor, Renderer2DFromGDI cRenderer)
         {
             foreach (Edge cEdge in mlEdges)
-            {
-                Vector3D cFrom = mlVertices[cEdge[0]].Coordinates;
-                Vector3D cTo = mlVertices[cEdge[1]].Coordinates;
-                cRenderer.DrawLine(cColor, cFrom[0], cFrom[2], cTo[0], cTo[2]);
-            }
+                Projection2D.DrawLine(cRenderer, cColor, mlVertices[cEdge[0]].Coordinates, mlVertices[cEdge[1]].Coordinates);
         }
 
         //-----------------------------------------------------------------------

@@ -54,7 +54,7 @@ namespace ALSAZO.Base.GUI
 			if (!ShowSaveFileDialog(cOwner, ref sPath, ref sFile, sFilter, ref nFilterIndex, "", bOverwritePrompt))
 				return false;
 
-			eFormat = caFormats[System.Math.Min(System.Math.Max(nFilterIndex, 1), caFormats.Count) - 1];
+			eFormat = caFormats[ALSAZO.Math.Base.EnforceLimits(nFilterIndex, 1, caFormats.Count) - 1];
 			sFile = FileSystem.ReplaceExtension(sFile, ImageFile.GetFileDefaultExtension(eFormat));
 			return true;
 		}
