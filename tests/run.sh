@@ -2,7 +2,7 @@
 # Builds the program and its tests, runs them under mono in Xvfb and prints "N passed, N failed".
 set -o pipefail
 cd "$(dirname "$0")/.."
-dotnet build tests/EASEGLLViewer.Tests.csproj -nologo -v q || exit 1
+dotnet build tests/EASEGLLViewer.Tests.csproj -nologo -v q -nodeReuse:false -p:UseSharedCompilation=false || exit 1
 runner=$(ls -d "${NUGET_PACKAGES:-$HOME/.nuget/packages}"/xunit.runner.console/2.9.3/tools/net48)/xunit.console.exe
 # Mono itself has been seen to crash now and then before the runner's summary, and its crash
 # report can hang; a run that ends without a summary, or outlasts its time, is repeated. The log
