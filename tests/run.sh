@@ -9,7 +9,7 @@ runner=$(ls -d "${NUGET_PACKAGES:-$HOME/.nuget/packages}"/xunit.runner.console/2
 # names each test as it starts, so a run that stops tells where.
 for try in 1 2 3; do
   MONO_IOMAP=all MONO_DEBUG=no-gdb-backtrace xvfb-run -a timeout -k 10 600 mono "$runner" \
-    tests/bin/Debug/net48/EASEGLLViewer.Tests.dll -parallel none -verbose -xml tests/bin/results.xml 2>&1 \
+    tests/bin/Debug/net48/EASEGLLViewer.Tests.dll -parallel none -noautoreporters -verbose -xml tests/bin/results.xml 2>&1 \
     | tee tests/bin/runner.log | grep --line-buffered -v '\[STARTING\]\|\[FINISHED\]'
   rc=${PIPESTATUS[0]}
   line=$(grep -o 'Total: [0-9]*, Errors: [0-9]*, Failed: [0-9]*, Skipped: [0-9]*' tests/bin/runner.log | tail -1)
