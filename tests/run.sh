@@ -8,7 +8,7 @@ runner=$(ls -d "${NUGET_PACKAGES:-$HOME/.nuget/packages}"/xunit.runner.console/2
 # report can hang; a run that ends without a summary, or outlasts its time, is repeated. The log
 # names each test as it starts, so a run that stops tells where.
 for try in 1 2 3; do
-  MONO_IOMAP=all MONO_DEBUG=no-gdb-backtrace xvfb-run -a timeout -k 10 600 mono "$runner" \
+  MONO_IOMAP=all MONO_DEBUG=no-gdb-backtrace xvfb-run -a timeout -k 10 300 mono "$runner" \
     tests/bin/Debug/net48/EASEGLLViewer.Tests.dll -parallel none -noautoreporters -verbose -xml tests/bin/results.xml 2>&1 \
     | tee tests/bin/runner.log | grep --line-buffered -v '\[STARTING\]\|\[FINISHED\]'
   rc=${PIPESTATUS[0]}
