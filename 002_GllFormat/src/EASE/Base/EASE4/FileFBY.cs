@@ -14,31 +14,7 @@ namespace EASE.Base.EASE4
 
         public static bool ReadFile(string fileName, out List<Body> records, out string error)
         {
-            records = new List<Body>();
-            ByteStream buffer;
-            FileHeader header;
-            if(!FileRecords.ReadHeader(fileName, out buffer, out header, out error)) return false;
-
-            // Only header kinds 0 and 1 are accepted; kind 0 passes the checks but yields no
-            // records.
-            if(header.Vrsn != 1 && header.Vrsn != 0) 
-            {
-                error = "Unknown file version."; return false;
-            }
-
-            // A negative record count or any format other than 31 is rejected before any record is
-            // read.
-            if(header.nRcd < 0 || header.addr != 31)
-            {
-                error = "Unknown file format."; return false;
-            }
-
-            if(header.Vrsn >= 1)
-            {
-                FileRecords.ReadRecords(buffer, header.nRcd, records);
-            }
-
-            return true;
+            return FileRecords.ReadFile(fileName, out records, out error);
         }
 
         /// <summary>

@@ -23,36 +23,7 @@ namespace EASE.Base.EASE4
 		/// <returns>True if successful, false otherwise.</returns>
 		public static bool ReadFile(string path, out List<Seat> surfaces, out string errorText)
 		{
-			surfaces = new List<Seat>();
-			ByteStream stream;
-			FileHeader header;
-			if (!FileRecords.ReadHeader(path, out stream, out header, out errorText))
-				return false;
-
-			// supported target version?
-			if (header.Vrsn != 1 && header.Vrsn != 0)
-			{
-				errorText = "Unknown file version.";
-				return false;
-			}
-
-			// corrupted file?
-			if (header.nRcd < 0 || header.addr != 31)
-			{
-				errorText = "Unknown file format.";
-				return false;
-			}
-
-			// Version 0 passes the version check but reads no records, so such a file loads as an
-			// empty list and still returns true.
-			if (header.Vrsn == 1)
-			{
-				// The first record after the header is a placeholder written by SaveFile; it is read
-				// only to move past it and is never added to the list.
-				FileRecords.ReadRecords(stream, header.nRcd, surfaces);
-			}
-
-			return true;
+			return FileRecords.ReadFile(path, out surfaces, out errorText);
 		}
 
 		/// <summary>

@@ -31,6 +31,36 @@ namespace EASE.Base.EASE4
 		}
 
 		/// <summary>
+		/// Reads a file of version 1 records; a version 0 file passes the checks but yields no
+		/// records.
+		/// </summary>
+		public static bool ReadFile<T>(string path, out List<T> records, out string errorText) where T : ILoadable, new()
+		{
+			records = new List<T>();
+			ByteStream stream;
+			FileHeader header;
+			if (!ReadHeader(path, out stream, out header, out errorText))
+				return false;
+
+			if (header.Vrsn != 1 && header.Vrsn != 0)
+			{
+				errorText = "Unknown file version.";
+				return false;
+			}
+
+			// A negative record count or any format other than 31 is rejected.
+			if (header.nRcd < 0 || header.addr != 31)
+			{
+				errorText = "Unknown file format.";
+				return false;
+			}
+
+			if (header.Vrsn == 1)
+				ReadRecords(stream, header.nRcd, records);
+			return true;
+		}
+
+		/// <summary>
 		/// Reads the default record only to move past it, then count records into the list.
 		/// </summary>
 		public static void ReadRecords<T>(ByteStream stream, int count, List<T> records) where T : ILoadable, new()
