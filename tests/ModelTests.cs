@@ -57,10 +57,10 @@ public class ModelGllPersistenceTests
 		Frame cFrame = new Frame("FRAME-1", "Flying Frame");
 		cFrame.TypeFlown = true;
 		cFrame.Weight = 20.0;
-		cFrame.CenterOfMass.Set(0.25, 0.0, 0.05);
+		cFrame.CenterOfMass.Set(0.0, -0.25, 0.05);
 		AddCase(cFrame.CaseGeometry, 0.5, 0.45, 0.0, 0.1);
-		cFrame.Pinpoints.Add(new Pinpoint("Front", 0.45, 0.0, 0.1));
-		cFrame.Pinpoints.Add(new Pinpoint("Rear", 0.05, 0.0, 0.1));
+		cFrame.Pinpoints.Add(new Pinpoint("Front", 0.0, -0.45, 0.1));
+		cFrame.Pinpoints.Add(new Pinpoint("Rear", 0.0, -0.05, 0.1));
 		cDb.Frames.Add(cFrame);
 
 		cDb.Connectors.Add(CreateConnector("FRAME-1", "BOX-A", 0));
@@ -130,19 +130,20 @@ public class ModelGllPersistenceTests
 		cBox.HorizontalOpeningAngle = 90.0;
 		cBox.VerticalOpeningAngle = 10.0;
 		cBox.NextPivot.Set(0.0, 0.0, -dHeight);
-		cBox.CenterOfMass.Set(0.25, 0.0, -dHeight / 2);
+		cBox.CenterOfMass.Set(0.0, -0.25, -dHeight / 2);
 		AddCase(cBox.CaseGeometry, 0.5, dHalfWidth, -dHeight, 0.0);
-		cBox.Sources.Add(new Source("Front", "S1", 0.5, 0.0, -dHeight / 2, "SD-MAIN"));
+		cBox.Sources.Add(new Source("Front", "S1", 0.0, -0.5, -dHeight / 2, "SD-MAIN"));
 		InputConfig cInputConfig = new InputConfig("IC-1", "Standard");
 		cInputConfig.Inputs.Add(new BoxInput("Input", "S1", "FG-1"));
 		cBox.InputConfigs.Add(cInputConfig);
 		return cBox;
 	}
 
+	// The front of a case, and the main axis of its source, face -y, the model's main axis.
 	private static void AddCase(Geometry cCase, double dDepth, double dHalfWidth, double dBottom, double dTop)
 	{
 		for (int i = 0; i < 8; i++)
-			cCase.Vertices.Add(new Vertex("V" + i, (i & 1) * dDepth, (i & 2) == 0 ? -dHalfWidth : dHalfWidth, (i & 4) == 0 ? dBottom : dTop));
+			cCase.Vertices.Add(new Vertex("V" + i, (i & 2) == 0 ? -dHalfWidth : dHalfWidth, -(i & 1) * dDepth, (i & 4) == 0 ? dBottom : dTop));
 		for (int i = 0; i < 8; i++)
 			for (int nBit = 1; nBit < 8; nBit <<= 1)
 				if ((i & nBit) == 0)

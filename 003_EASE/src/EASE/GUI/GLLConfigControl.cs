@@ -125,7 +125,7 @@ namespace EASE.GUI
 			m_pSetup_Label.Visible = m_pSetup_ComboBox.Visible = (eType != GenSystem.EType.Loudspeaker);
 			m_pCount_Label.Visible = m_pCount_ComboBox.Visible = bLineArray;
 			m_pAngle_Label.Visible = m_pAngle_UpDown.Visible = bLineArray;
-			m_pRows_Panel.Top = bLineArray ? 75 : (m_pSetup_ComboBox.Visible ? 27 : 0);
+			m_pRows_Panel.Top = bLineArray ? 75 : (eType != GenSystem.EType.Loudspeaker ? 27 : 0);
 			m_pRows_Panel.Height = Math.Max(0, ClientRectangle.Height - m_pRows_Panel.Top);
 			m_bRefreshing = bOldRefreshing;
 		}
