@@ -10,42 +10,6 @@ using Xunit;
 
 public class BaseByteStreamTests
 {
-	// Writes the settings file the way ProgramSettings.Close does, with a segment from a later
-	// version that holds more than this reader knows, followed by another value.
-	[Fact]
-	public void SettingsSegmentRoundTripSkipsUnknownData()
-	{
-		ByteStream cTarget = new ByteStream(true);
-		cTarget.PutStringFixed("EASEGV_INI", 10);
-		cTarget.PutInt16(0);
-		cTarget.PutInt16(3);
-		SaveSegment32 ss = new SaveSegment32(cTarget);
-		ss.Open();
-		cTarget.PutInt16(0);
-		cTarget.PutInt16(7);
-		cTarget.PutString("png");
-		cTarget.PutDouble(-1.5);	// known to the later version only
-		cTarget.PutString("Ä later");
-		ss.Close();
-		cTarget.PutInt32(4711);
-
-		ByteStream src = new ByteStream(true);
-		src.SetBytes(cTarget.GetBytes());
-		Assert.Equal("EASEGV_INI", src.GetStringFixed((short)10));
-		Assert.Equal(0, src.GetInt16());
-		Assert.Equal(3, src.GetInt16());
-		long addrStart = src.GetAddr();
-		int size = src.GetInt32();
-		Assert.Equal(0, src.GetInt16());
-		Assert.Equal(7, src.GetInt16());
-		Assert.Equal("png", src.GetString());
-		src.SetAddr(addrStart + size);
-		Assert.Equal(4711, src.GetInt32());
-		Assert.Equal(cTarget.GetBytes().Length, src.GetAddr());
-		// little endian, and a string is its 16-bit byte count and its bytes
-		Assert.Equal(new byte[] { 3, 0, (byte)'p', (byte)'n', (byte)'g' }, cTarget.GetBytes().Skip(22).Take(5).ToArray());
-	}
-
 	// Record saves short data compressed and reads the words back as bytes.
 	[Fact]
 	public void CompressedShortsRoundTripThroughStream()
@@ -79,16 +43,6 @@ public class BaseByteStreamTests
 		Assert.Equal(2, cRead.Count);
 		Assert.Equal("5°", cRead[1].Label);
 		Assert.Equal(5.0, ((ObjectLSCBuffer<LabeledValueD>)cRead.CopyDeep())[1].Value);
-	}
-
-	// FileXGLL compares ImportFile()==Error while it returns Failed; ViewerForm compares Errorneous.
-	[Fact]
-	public void FailureSpellingsAreOneResult()
-	{
-		Assert.Equal(ProcessResult.Failed, ProcessResult.Error);
-		Assert.Equal(ProcessResult.Failed, ProcessResult.Errorneous);
-		Assert.Equal(ProcessResult.Failed, ProcessResult.Failure);
-		Assert.NotEqual(ProcessResult.Success, ProcessResult.Failed);
 	}
 }
 

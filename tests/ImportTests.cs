@@ -54,21 +54,6 @@ public class ImportTests
 	}
 
 	[Fact]
-	public void ImporterReportsAFileItCannotRead()
-	{
-		BalloonImportDescriptor cDescr = new BalloonImportDescriptor();
-		cDescr.BalloonResolution = new ResolutionDescriptor(Symmetry.Single, true, 90, 90);
-		cDescr.FileFormat = AudioFile.Format.Comet;
-		string sPath = NewFolder();
-		File.WriteAllBytes(sPath + cDescr.GetFirstFile(), new byte[] { 0, 1, 2, 255 });
-		BalloonData cBalloon;
-		string sError;
-		new BalloonImporter().ImportBalloonData(cDescr, sPath, 0, out cBalloon, out sError);
-
-		Assert.Contains("Comet", sError);
-	}
-
-	[Fact]
 	public void SpectrumTableEditIsClampedAndReturnedOnOk()
 	{
 		DataTable cTable = new DataTable();

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Microsoft.Win32;
@@ -9,6 +10,7 @@ using Xunit;
 using ALSAZO.Base;
 using ALSAZO.Base.MemoryStream;
 using ALSAZO.SignalProc;
+using ALSAZO.SignalProc.Base;
 using EASE.Base.GLL;
 using EASE.GUI;
 using EASE_GLLViewer;
@@ -213,22 +215,29 @@ public class ViewerFormTests
 		Assert.True(bImage);
 	}
 
+	// Sensitivity and maximum SPL share one chart; after each switch it draws that view's data.
 	[Fact]
 	public void SwitchingViewsRedrawsTheSharedChart()
 	{
-		string sSensitivity = null, sMaxSPL = null;
+		double[] daDrawn = new double[2], daData = new double[2];
 		RunViewer(c_sSample, new BalloonViewerSettings(), delegate(ViewerForm cForm)
 		{
-			LogSpecLPChart2D cChart = Get<LogSpecLPChart2D>(Get<BalloonViewerControl>(cForm, "mcpViewerControl"), "chartLSPSens");
+			BalloonViewerControl cViewer = Get<BalloonViewerControl>(cForm, "mcpViewerControl");
+			LogSpecLPChart2D cChart = Get<LogSpecLPChart2D>(cViewer, "chartLSPSens");
+			object[] oaOut = { 0.0, 0.0 };
 			Click(cForm, "mnuForceRecalc");
 			Click(cForm, "mnuSens");
 			Application.DoEvents();
-			sSensitivity = cChart.Title;
+			daDrawn[0] = cChart.Curves[0].ValuesY.Max();
+			daData[0] = ((TransferFunctionLsPs)Call(cViewer, "GetSensitivityTransferFunction", oaOut)).GetLevelMax();
 			Click(cForm, "mnuMaxSPL");
 			Application.DoEvents();
-			sMaxSPL = cChart.Title;
+			daDrawn[1] = cChart.Curves[0].ValuesY.Max();
+			daData[1] = ((SignalSpectrumLs)Call(cViewer, "GetMaxSPLSignalSpectrum", oaOut[0])).GetLevelMax();
 		});
-		Assert.NotEqual(sSensitivity, sMaxSPL);
+		Assert.NotEqual(daData[0], daData[1], 1);
+		Assert.Equal(daData[0], daDrawn[0], 6);
+		Assert.Equal(daData[1], daDrawn[1], 6);
 	}
 
 	[Fact]
@@ -256,6 +265,14 @@ public class ViewerFormTests
 		RunViewer(c_sSample, new BalloonViewerSettings(), delegate(ViewerForm cForm)
 		{
 			GenSystemInstance cInstance = Get<GenSystemInstance>(cForm, "mGenSystemInstance");
+			// an overridden internal filter needs format 1.01
+			Get<GenSystem>(cForm, "mGenSystem").Database.FilterGrps[0].Active = true;
+			Element cElement = cInstance.Setup.Config.Elements[0];
+			cElement.Gain = -3.5;
+			cElement.GetExternalFilter(0).Delay = 0.001;
+			cElement.SetIsOverrideInternalFilter(0, true);
+			cElement.SetInternalFilterOverrideLabel(0, "Bass boost");
+			cElement.GetInternalFilterOverride(0).Gain = 6;
 			byte[] baDefault = GetBytes(cInstance.Setup.Config);
 			Call(cForm, "SaveGLLFile", sDir, "default.xglc");
 			Assert.True(Get<bool>(cForm, "mbGLLSaved"));
