@@ -14,7 +14,53 @@ namespace EASE.Base.EASE4
 
         public static bool ReadFile(string fileName, out List<Body> records, out string error)
         {
-            return FileRecords.ReadFile(fileName, out records, out error);
+            records = new List<Body>();
+            error = fileName + " - file does not exist or is empty";
+
+            byte[] data;
+            // A missing file and an empty file both return false with the same "does not exist or
+            // is empty" error.
+            if(!(FileSystem.ReadBytes(fileName, out data))) return false;
+
+            if(data.Length == 0) return false;
+    
+            ByteStream buffer = new ByteStream(Win32ActiveCodePage.Get());
+            buffer.SetBytes(data);
+            buffer.SetAddr(0);
+
+            FileHeader header = new FileHeader();
+            header.LoadFromSource(buffer);
+
+            // Only header kinds 0 and 1 are accepted; kind 0 passes the checks but yields no
+            // records.
+            if(header.Vrsn != 1 && header.Vrsn != 0) 
+            {
+                error = "Unknown file version."; return false;
+            }
+
+            // A negative record count or any format other than 31 is rejected before any record is
+            // read.
+            if(header.nRcd < 0 || header.addr != 31)
+            {
+                error = "Unknown file format."; return false;
+            }
+
+            if(header.Vrsn >= 1)
+            {
+                // The first record after the header is the default record; it is read only to move
+                // the buffer past it and is then dropped.
+                var defaultRecord = new Body();
+                defaultRecord.LoadFromSource(buffer);
+
+                for(var i = 0; i < header.nRcd; i++)
+                {
+                    var record = new Body();
+                    record.LoadFromSource(buffer);
+                    records.Add(record);
+                }
+            }
+
+            return true;
         }
 
         /// <summary>
@@ -23,7 +69,33 @@ namespace EASE.Base.EASE4
         /// </summary>
         public static void SaveFile(string fileName, List<Body> records)
         {
-            FileRecords.SaveFile(fileName, "by", 1, 1, 232, records);
+            var buffer = new ByteStream(Win32ActiveCodePage.Get());
+            
+            var header = new FileHeader();
+            header.EASE = "EASE\x03\x00";
+            header.nHdr = 1;
+            header.lHdr = 20;
+            header.IDfx = "by";
+            header.Vrsn = 1;
+            header.Flgs = 1;
+            // This count is what ReadFile later uses to know how many records follow the default
+            // record.
+            header.nRcd = records.Count;
+            header.lRcd = 232;
+            header.addr = 31;
+            header.SaveToTarget(buffer);
+
+            var defaultRecord = new Body();
+            defaultRecord.SaveToTarget(buffer);
+
+            for(int i=0; i<records.Count; i++)
+            {
+                records[i].SaveToTarget(buffer);
+            }
+
+            byte[] data = buffer.GetBytes();
+                     
+            FileSystem.SaveBytes(fileName, data);
         }
    
     } // class FileFBY

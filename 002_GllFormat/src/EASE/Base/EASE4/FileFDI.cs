@@ -15,9 +15,19 @@ namespace EASE.Base.EASE4
         public static bool ReadFile(string fileName, out List<Diode> records, out string error)
         {
             records = new List<Diode>();
-            ByteStream buffer;
-            FileHeader header;
-            if(!FileRecords.ReadHeader(fileName, out buffer, out header, out error)) return false;
+            error = fileName + " - file does not exist or is empty";
+
+            byte[] data;
+            if(!(FileSystem.ReadBytes(fileName, out data))) return false;
+
+            if(data.Length == 0) return false;
+    
+            ByteStream buffer = new ByteStream(Win32ActiveCodePage.Get());
+            buffer.SetBytes(data);
+            buffer.SetAddr(0);
+
+            FileHeader header = new FileHeader();
+            header.LoadFromSource(buffer);
 
             // Versions 0 to 2 are accepted, but records are read only for version 1; versions 0 and 2
             // return true with an empty list.
@@ -34,7 +44,16 @@ namespace EASE.Base.EASE4
 
             if(header.Vrsn == 1)
             {
-                FileRecords.ReadRecords(buffer, header.nRcd, records);
+                // The default record is read only to move the buffer past it and is then dropped.
+                var defaultRecord = new Diode();
+                defaultRecord.LoadFromSource(buffer);
+
+                for(var i = 0; i < header.nRcd; i++)
+                {
+                    var record = new Diode();
+                    record.LoadFromSource(buffer);
+                    records.Add(record);
+                }
             }
 
             return true;
@@ -45,7 +64,32 @@ namespace EASE.Base.EASE4
         /// </summary>
         public static void SaveFile(string fileName, List<Diode> records)
         {
-            FileRecords.SaveFile(fileName, "di", 1, 1, 554, records);
+            var buffer = new ByteStream(Win32ActiveCodePage.Get());
+            
+            var header = new FileHeader();
+            header.EASE = "EASE\x03\x00";
+            header.nHdr = 1;
+            header.lHdr = 20;
+            header.IDfx = "di";
+            header.Vrsn = 1;
+            header.Flgs = 1;
+            // The record count that ReadFile loops over when the file is read back.
+            header.nRcd = records.Count;
+            header.lRcd = 554;
+            header.addr = 31;
+            header.SaveToTarget(buffer);
+
+            var defaultRecord = new Diode();
+            defaultRecord.SaveToTarget(buffer);
+
+            for(int i=0; i<records.Count; i++)
+            {
+                records[i].SaveToTarget(buffer);
+            }
+
+            byte[] data = buffer.GetBytes();
+                     
+            FileSystem.SaveBytes(fileName, data);
         }
    
     } // class FileFDI

@@ -15,10 +15,24 @@ namespace EASE.Base.EASE4
 		public static bool ReadFile(string filename, out List<Edge> records, out string errorText)
 		{
 			records = new List<Edge>();
-			ByteStream istream;
-			FileHeader header;
-			if (!FileRecords.ReadHeader(filename, out istream, out header, out errorText))
+			errorText = filename + @" - file does not exist or is empty";
+			byte[] data;
+			if (!FileSystem.ReadBytes(filename, out data))
+			{
 				return false;
+			}
+
+			if (data.Length == 0)
+			{
+				return (false);
+			}
+
+			ByteStream istream = new ByteStream(Win32ActiveCodePage.Get());
+			istream.SetBytes(data);
+			istream.SetAddr(0L);
+
+			FileHeader header = new FileHeader();
+			header.LoadFromSource(istream);
 
 			// corrupted file?
 			if ((header.nRcd < 0) || (header.addr != 31))
@@ -28,6 +42,7 @@ namespace EASE.Base.EASE4
 			}
 
 			EASE.Base.EASE3.Edge oldRecord;
+			Edge record;
 			switch (header.Vrsn)
 			{
 				// Version 0 files use the EASE3 record layout; only the two point indices carry over
@@ -48,7 +63,15 @@ namespace EASE.Base.EASE4
 					break;
 
 				case 1:
-					FileRecords.ReadRecords(istream, header.nRcd, records);
+					record = new Edge();
+					record.LoadFromSource(istream);
+					for (int i = 0; i < header.nRcd; i++)
+					{
+						record = new Edge();
+						record.LoadFromSource(istream);
+
+						records.Add(record);
+					}
 					break;
 
 				default:
@@ -66,7 +89,32 @@ namespace EASE.Base.EASE4
 		/// <param name="records">List of records.</param>
 		public static void SaveFile(string path, List<Edge> records)
 		{
-			FileRecords.SaveFile(path, "ed", 1, 1, 44, records);
+			ByteStream ostream = new ByteStream(Win32ActiveCodePage.Get());
+
+			FileHeader header = new FileHeader();
+
+			header.EASE = "EASE" + '\x0003' + '\x0000'; //file prefix
+			header.nHdr = 1;
+			header.lHdr = 20;
+			header.IDfx = "ed";
+			header.Vrsn = 1;
+			header.Flgs = 1;
+			header.nRcd = records.Count;
+			header.lRcd = 44;
+			header.addr = 31;
+
+			header.SaveToTarget(ostream);
+
+			Edge firstRecord = new Edge();
+			firstRecord.SaveToTarget(ostream);
+
+			for (int i = 0; i < records.Count; i++)
+			{
+				records[i].SaveToTarget(ostream);
+			}
+
+			byte[] data = ostream.GetBytes();
+			FileSystem.SaveBytes(path, data);
 		}
 	}
 }

@@ -73,12 +73,21 @@ namespace EASE.Base.EASE4
 				return false;
 			}
 
+			Loudspeaker record;
 			switch (header.Vrsn)
 			{
 				case 2:
 					// The first record is the default placeholder written by SaveToByteStream and is
 					// skipped.
-					FileRecords.ReadRecords(stream, header.nRcd, records);
+					record = new Loudspeaker();
+					record.LoadFromSource(stream);
+					for (int i = 0; i < header.nRcd; i++)
+					{
+						record = new Loudspeaker();
+						record.LoadFromSource(stream);
+
+						records.Add(record);
+					}
 					break;
 			}
 
@@ -108,7 +117,29 @@ namespace EASE.Base.EASE4
 		public static void SaveToByteStream(List<Loudspeaker> records,
 		                                    ByteStream stream)
 		{
-			FileRecords.WriteRecords(stream, "ld", 2, 1, 548, records);
+			FileHeader header = new FileHeader();
+
+			header.EASE = "EASE" + '\x0003' + '\x0000'; //file prefix
+			header.nHdr = 1;
+			header.lHdr = 20;
+			header.IDfx = "ld";
+			header.Vrsn = 2;
+			header.Flgs = 1;
+			header.nRcd = records.Count;
+			header.lRcd = 548;
+			header.addr = 31;
+
+			header.SaveToTarget(stream);
+
+			// A default record is always written ahead of the real ones; readers skip exactly one
+			// record, so it must not be removed on one side alone.
+			Loudspeaker firstRecord = new Loudspeaker();
+			firstRecord.SaveToTarget(stream);
+
+			for (int i = 0; i < records.Count; i++)
+			{
+				records[i].SaveToTarget(stream);
+			}
 		}
 	}
 }

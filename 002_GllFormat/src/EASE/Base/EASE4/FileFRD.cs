@@ -15,10 +15,20 @@ namespace EASE.Base.EASE4
 		public static bool ReadFile(string filename, out Room speaker, out string errorText)
 		{
 			speaker = new Room();
-			ByteStream istream;
-			FileHeader header;
-			if (!FileRecords.ReadHeader(filename, out istream, out header, out errorText))
+			errorText = filename + @" - file does not exist or is empty";
+			byte[] data;
+			if (!FileSystem.ReadBytes(filename, out data))
 				return false;
+
+			if (data.Length == 0)
+				return false;
+
+			ByteStream istream = new ByteStream(Win32ActiveCodePage.Get());
+			istream.SetBytes(data);
+			istream.SetAddr(0L);
+
+			FileHeader header = new FileHeader();
+			header.LoadFromSource(istream);
 
 			// supported target version?
 			if (header.Vrsn != 1 && header.Vrsn != 0)
@@ -59,9 +69,29 @@ namespace EASE.Base.EASE4
 
 		public static void SaveFile(string path, Room speaker)
 		{
+			ByteStream ostream = new ByteStream(Win32ActiveCodePage.Get());
+
+			FileHeader header = new FileHeader();
+			header.EASE = "EASE" + '\x0003' + '\x0000'; //file prefix
+			header.nHdr = 1;
+			header.lHdr = 20;
+			header.IDfx = "rd";
+			header.Vrsn = 1;
+			header.Flgs = 3;
 			// A .frd file always holds exactly one record after the placeholder, whatever its
 			// contents.
-			FileRecords.SaveFile(path, "rd", 1, 3, 884, new Room[] { speaker });
+			header.nRcd = 1;
+			header.lRcd = 884;
+			header.addr = 31;
+
+			header.SaveToTarget(ostream);
+
+			Room firstRecord = new Room();
+			firstRecord.SaveToTarget(ostream);
+			speaker.SaveToTarget(ostream);
+
+			byte[] data = ostream.GetBytes();
+			FileSystem.SaveBytes(path, data);
 		}
 	}
 }

@@ -23,10 +23,21 @@ namespace EASE.Base.EASE4
 		                           out string errorText)
 		{
 			positions = new List<Vertex>();
-			ByteStream istream;
-			FileHeader header;
-			if (!FileRecords.ReadHeader(filename, out istream, out header, out errorText))
+			errorText = filename + @" - file does not exist or is empty";
+			byte[] data;
+			if (!FileSystem.ReadBytes(filename, out data))
 				return false;
+
+			if (data.Length == 0)
+				return false;
+
+			ByteStream istream = new ByteStream(Win32ActiveCodePage.Get());
+
+			istream.SetBytes(data);
+			istream.SetAddr(0L);
+
+			FileHeader header = new FileHeader();
+			header.LoadFromSource(istream);
 
 			// supported target version?
 			if (header.Vrsn != 1 && header.Vrsn != 0)
@@ -43,6 +54,7 @@ namespace EASE.Base.EASE4
 			}
 
 			EASE.Base.EASE3.Vertex oldRecord;
+			Vertex position;
 			switch (header.Vrsn)
 			{
 				// Version 0 (EASE3) records are converted by copying only their first three values; the
@@ -63,7 +75,15 @@ namespace EASE.Base.EASE4
 					break;
 
 				case 1:
-					FileRecords.ReadRecords(istream, header.nRcd, positions);
+					position = new Vertex();
+					position.LoadFromSource(istream);
+					for (int i = 0; i < header.nRcd; i++)
+					{
+						position = new Vertex();
+						position.LoadFromSource(istream);
+
+						positions.Add(position);
+					}
 					break;
 			}
 			return true;
@@ -76,7 +96,26 @@ namespace EASE.Base.EASE4
 		/// <param name="positions">List of records.</param>
 		public static void SaveFile(string path, List<Vertex> positions)
 		{
-			FileRecords.SaveFile(path, "vt", 1, 1, 48, positions);
+			ByteStream ostream = new ByteStream(Win32ActiveCodePage.Get());
+			FileHeader header = new FileHeader();
+			header.EASE = "EASE" + '\x0003' + '\x0000'; //file prefix
+			header.nHdr = 1;
+			header.lHdr = 20;
+			header.IDfx = "vt";
+			header.Vrsn = 1;
+			header.Flgs = 1;
+			header.nRcd = positions.Count;
+			header.lRcd = 48;
+			header.addr = 31;
+			header.SaveToTarget(ostream);
+			Vertex firstRecord = new Vertex();
+			firstRecord.SaveToTarget(ostream);
+			for (int i = 0; i < positions.Count; i++)
+			{
+				positions[i].SaveToTarget(ostream);
+			}
+			byte[] data = ostream.GetBytes();
+			FileSystem.SaveBytes(path, data);
 		}
 	}
 }
