@@ -1,5 +1,6 @@
 using System;
 using ALSAZO.Base.Interfaces;
+using ALSAZO.Base.IO;
 using ALSAZO.Base.MemoryStream;
 
 namespace EASE.Base.EASE3
@@ -137,6 +138,23 @@ namespace EASE.Base.EASE3
 			return 0;
 		}
 
+		/// <summary>
+		/// Reads two records back to back from a fixed sample file, starting 30 bytes in, and keeps
+		/// nothing from them.
+		/// </summary>
+		public static void LoadSampleResponse()
+		{
+			Room responseFile = new Room();
+			string text = "U:/EASE SpeakerLab/FS/jbl4887.frd";
+			byte[] array;
+			FileSystem.ReadBytes(text, out array);
+			ByteStream buffer = new ByteStream();
+			buffer.SetBytes(array);
+			// Skips the first 30 bytes of the file so the first read starts at a record boundary.
+			buffer.SetAddr(30L);
+			responseFile.LoadFromSource(buffer);
+			responseFile.LoadFromSource(buffer);
+		}
 
 		public Room()
 		{

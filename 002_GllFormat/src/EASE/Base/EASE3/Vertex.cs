@@ -1,5 +1,6 @@
 using System;
 using ALSAZO.Base.Interfaces;
+using ALSAZO.Base.IO;
 using ALSAZO.Base.MemoryStream;
 
 namespace EASE.Base.EASE3
@@ -73,6 +74,27 @@ namespace EASE.Base.EASE3
 			return 0;
 		}
 
+		/// <summary>
+		/// Reads the header, then one chunk, then one more chunk for each unit of header.Vrsn, so
+		/// the file holds Vrsn + 1 chunks in a row.
+		/// </summary>
+		public static void LoadSampleParameters()
+		{
+			string text = "U:/EASE SpeakerLab/FS/jbl4887.fvt";
+			byte[] array;
+			FileSystem.ReadBytes(text, out array);
+			ByteStream buffer = new ByteStream();
+			buffer.SetBytes(array);
+			buffer.SetAddr(0L);
+			FileHeader header = new FileHeader();
+			header.LoadFromSource(buffer);
+			Vertex parameterFile = new Vertex();
+			parameterFile.LoadFromSource(buffer);
+			for (int i = 0; i < header.Vrsn; i++)
+			{
+				parameterFile.LoadFromSource(buffer);
+			}
+		}
 
 		public struct ParameterData
 		{

@@ -1,5 +1,6 @@
 using System;
 using ALSAZO.Base.Interfaces;
+using ALSAZO.Base.IO;
 using ALSAZO.Base.MemoryStream;
 using System.Collections.Generic;
 
@@ -318,6 +319,19 @@ namespace EASE.Base.EASE4
 
         // Test Methods (1) 
 
+        public static void ReadSampleFile()
+        {
+            String path = "u:/EASE40Data/SAMPLE VENUE KOMPLETT KONV+LA/sample venue komplett konv+la la anpass.fby";
+            Byte[] bytes;
+            FileSystem.ReadBytes( path, out bytes );
+            ByteStream buffer = new ByteStream();
+            buffer.SetBytes( bytes ); buffer.SetAddr( 0 );
+            FileHeader header = new FileHeader(); header.LoadFromSource( buffer );
+            // Reads the header, then header.nRcd + 1 records into one instance, so only the last
+            // one remains.
+            Body record = new Body(); record.LoadFromSource( buffer );
+            for ( Int32 i = 0; i < header.nRcd; i++ ) record.LoadFromSource( buffer );
+        }
 
         #endregion Test Methods 
     }

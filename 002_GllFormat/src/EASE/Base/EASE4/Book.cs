@@ -1,5 +1,6 @@
 using System;
 using ALSAZO.Base.Interfaces;
+using ALSAZO.Base.IO;
 using ALSAZO.Base.MemoryStream;
 using System.Collections.Generic;
 
@@ -144,6 +145,19 @@ namespace EASE.Base.EASE4
 
         // Test Methods (1) 
 
+        public static void ReadSampleFile()
+        {
+            // Reads the header, then header.nRcd + 1 records into the same instance, so only the
+            // last record remains and nothing is returned.
+            String path = "u:/EASE40Data/Shoe40b/shoebox.fhn";
+            Byte[] bytes;
+            FileSystem.ReadBytes( path, out bytes );
+            ByteStream buffer = new ByteStream();
+            buffer.SetBytes( bytes ); buffer.SetAddr( 0 );
+            FileHeader header = new FileHeader(); header.LoadFromSource( buffer );
+            Book record = new Book(); record.LoadFromSource( buffer );
+            for ( Int32 i = 0; i < header.nRcd; i++ ) record.LoadFromSource( buffer );
+        }
 
         #endregion Test Methods 
     }

@@ -1,5 +1,6 @@
 using System;
 using ALSAZO.Base.Interfaces;
+using ALSAZO.Base.IO;
 using ALSAZO.Base.MemoryStream;
 
 namespace EASE.Base.EASE4
@@ -165,7 +166,7 @@ namespace EASE.Base.EASE4
             this.data.Kind = reader.GetInt32();
             this.data.Flags = reader.GetInt32();
             // The arrays are allocated again on every read, so one instance can be reused across
-            // records.
+            // records, as LoadSample does.
             this.data.Position = new float[3];
 
             for (int i = 0; i < 3; i++)
@@ -313,5 +314,28 @@ namespace EASE.Base.EASE4
             writer.PutStringFixed(this.data.Label, 112);
         }
 
+        /// <summary>
+        /// Reads the header and every record of a sample file into a single reused instance.
+        /// Nothing is returned; unlike FileFDI, this uses the default buffer encoding.
+        /// </summary>
+        public static void LoadSample()
+        {
+            string fileName = "u:/EASE40Data/Amphitheatre-Arraytest/amphitheatre-arraytest-sample.fdi";
+            byte[] bytes;
+            FileSystem.ReadBytes(fileName, out bytes);
+            ByteStream buffer = new ByteStream();
+            buffer.SetBytes(bytes);
+            buffer.SetAddr(0);
+            FileHeader header = new FileHeader();
+            header.LoadFromSource(buffer);
+            Diode record = new Diode();
+            record.LoadFromSource(buffer);
+
+            for (int i = 0; i < header.nRcd; i++)
+            {
+                record.LoadFromSource(buffer);
+            }
+        }
+        
     }
 }

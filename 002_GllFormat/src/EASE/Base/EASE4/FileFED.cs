@@ -116,5 +116,15 @@ namespace EASE.Base.EASE4
 			byte[] data = ostream.GetBytes();
 			FileSystem.SaveBytes(path, data);
 		}
+
+		public static void ResaveAsCopy()
+		{
+			string path = "c:/EASE40Data/OUTDOOR/Speakers/st7-94.fed";
+
+			List<Edge> records;
+			string errorText;
+			if (ReadFile(path, out records, out errorText))
+				SaveFile(path + "_", records);
+		}
 	}
 }

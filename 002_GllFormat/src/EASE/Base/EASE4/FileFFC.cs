@@ -89,5 +89,15 @@ namespace EASE.Base.EASE4
 			byte[] data = ostream.GetBytes();
 			FileSystem.SaveBytes(path, data);
 		}
+
+		public static void ResaveAsCopy()
+		{
+			string path = "u:/EASE40Data/Amphitheatre-Arraytest/amphitheatre-arraytest-demo.ffc";
+
+			List<Face> models;
+			string errorText;
+			if (ReadFile(path, out models, out errorText))
+				SaveFile(path + "_", models);
+		}
 	}
 }

@@ -31,5 +31,15 @@ namespace EASE.Base.EASE4
 			};
 			FileBook.SaveFile(path, 2, records, names, "hn", firstRecord);
 		}
+
+		public static void ResaveAsCopy()
+		{
+			string path = "u:/EASE40Data/Shoe40b/shoebox.fhn";
+			List<Book> records;
+			string[] names;
+			string errorText;
+			if (ReadFile(path, out records, out names, out errorText))
+				SaveFile(path + "_", records, names);
+		}
 	}
 }

@@ -91,6 +91,18 @@ namespace EASE.Base.EASE4
             FileSystem.SaveBytes(fileName, data);
         }
    
+        /// <summary>
+        /// Reads a sample file and writes a copy next to it, with "_" appended to the name.
+        /// </summary>
+        public static void ConvertFile()
+        {
+            string fileName = @"u:/EASE40Data/Amphitheatre-Arraytest/amphitheatre-arraytest-sample.flm";
+            List<Lamp> records; string error;
+            if(ReadFile(fileName, out records, out error))
+            {
+                SaveFile((fileName+"_"), records);
+            }
+        }   
     } // class FileFLM
   
   

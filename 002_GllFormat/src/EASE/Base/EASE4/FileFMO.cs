@@ -26,6 +26,15 @@ namespace EASE.Base.EASE4
             FileBook.SaveFile(fileName, 1, records, stringTable, "mo", defaultRecord);
         }
    
+        public static void ConvertFile()
+        {
+            string fileName = @"u:/EASE40Data/BasilicaMod/basilica_ir2_50.fmo";
+            List<Book> records; string[] stringTable; string error;
+            if(ReadFile(fileName, out records, out stringTable, out error))
+            {
+                SaveFile((fileName+"_"), records, stringTable);
+            }
+        }   
     } // class FileFMO
   
   

@@ -93,5 +93,15 @@ namespace EASE.Base.EASE4
 			byte[] data = ostream.GetBytes();
 			FileSystem.SaveBytes(path, data);
 		}
+
+		public static void ResaveAsCopy()
+		{
+			string path = "C:/Users/Public/Documents/EASE40Data/Projects40/SHOEBOX/shoebox_characters_test.frd";
+
+			Room speaker;
+			string errorText;
+			if (ReadFile(path, out speaker, out errorText))
+				SaveFile(path + "_", speaker);
+		}
 	}
 }

@@ -113,5 +113,14 @@ namespace EASE.Base.EASE4
 			byte[] data = stream.GetBytes();
 			FileSystem.SaveBytes(path, data);
 		}
+
+		public static void ResaveAsCopy()
+		{
+			string path = "u:/EASE40Data/Shoe40b/shoebox.fst";
+			List<Seat> surfaces;
+			string errorText;
+			if (ReadFile(path, out surfaces, out errorText))
+				SaveFile(path + "_", surfaces);
+		}
 	}
 }

@@ -117,5 +117,15 @@ namespace EASE.Base.EASE4
 			byte[] data = ostream.GetBytes();
 			FileSystem.SaveBytes(path, data);
 		}
+
+		public static void ResaveAsCopy()
+		{
+			string path = "c:/EASE40Data/OUTDOOR/Speakers/st7-94.fvt";
+
+			List<Vertex> positions;
+			string errorText;
+			if (ReadFile(path, out positions, out errorText))
+				SaveFile(path + "_", positions);
+		}
 	}
 }

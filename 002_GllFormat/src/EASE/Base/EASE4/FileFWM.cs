@@ -34,5 +34,15 @@ namespace EASE.Base.EASE4
 			};
 			FileBook.SaveFile(path, 2, records, names, "wm", firstRecord);
 		}
+
+		public static void ResaveAsCopy()
+		{
+			string path = "u:/EASE40Data/Shoe40b/shoebox.fwm";
+			List<Book> records;
+			string[] names;
+			string errorText;
+			if (ReadFile(path, out records, out names, out errorText))
+				SaveFile(path + "_", records, names);
+		}
 	}
 }

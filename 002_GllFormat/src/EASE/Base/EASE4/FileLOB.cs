@@ -94,6 +94,14 @@ namespace EASE.Base.EASE4
             return true;
         }
 
+        public static void LoadDefaultLob()
+        {
+            Lobe[] sheets;
+            string fileName = @"U:/EASE40Data/lr14-oc.lob";
+            string error;
+            ReadFile(fileName, out sheets, out error);
+        }
+
         /// <summary>
         /// Copies every field; the table is shared with the source, not cloned.
         /// </summary>

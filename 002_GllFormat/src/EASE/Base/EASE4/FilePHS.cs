@@ -90,6 +90,14 @@ namespace EASE.Base.EASE4
             return true;
         }
 
+        public static void LoadDefaultPhs()
+        {
+            Phase[] sheets;
+            string error = "";
+            string cc = @"U:/EASE40Data/lr14-oc.phs";
+            ReadFile(cc, out sheets, out error);
+        }
+
         /// <summary>
         /// Copies every field; the table is shared with the source, not cloned.
         /// </summary>

@@ -1,5 +1,6 @@
 using System;
 using ALSAZO.Base.Interfaces;
+using ALSAZO.Base.IO;
 using ALSAZO.Base.MemoryStream;
 
 namespace EASE.Base.EASE4
@@ -244,6 +245,29 @@ namespace EASE.Base.EASE4
 
             // The label width must stay 128 to match LoadFromSource.
             writer.PutStringFixed(this.data.Label, 128);
+        }
+
+        /// <summary>
+        /// Reads the header and every record of a sample file into a single reused instance.
+        /// Nothing is returned; this uses the default buffer encoding.
+        /// </summary>
+        public static void LoadSample()
+        {
+            string fileName = @"u:/EASE40Data/Amphitheatre-Arraytest/amphitheatre-arraytest-sample.flm";
+            byte[] bytes;
+            FileSystem.ReadBytes(fileName, out bytes);
+            ByteStream buffer = new ByteStream();
+            buffer.SetBytes(bytes);
+            buffer.SetAddr(0);
+            FileHeader header = new FileHeader();
+            header.LoadFromSource(buffer);
+            Lamp record = new Lamp();
+            record.LoadFromSource(buffer);
+
+            for (int i = 0; i < header.nRcd; i++)
+            {
+                record.LoadFromSource(buffer);
+            }
         }
     }
 }

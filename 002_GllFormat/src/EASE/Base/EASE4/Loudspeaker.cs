@@ -1,5 +1,6 @@
 using System;
 using ALSAZO.Base.Interfaces;
+using ALSAZO.Base.IO;
 using ALSAZO.Base.MemoryStream;
 using System.Collections.Generic;
 
@@ -423,6 +424,30 @@ namespace EASE.Base.EASE4
 			// Must use the same 84-byte field width as LoadFromSource, or every record after this one
 			// will be read out of place.
 			writer.PutStringFixed(state.Comment, 84);
+		}
+
+		public static void ReadSampleFile()
+		{
+			string path = "u:/EASE40Data/Shoe40b/shoebox.fld";
+
+			byte[] data;
+			FileSystem.ReadBytes(path, out data);
+			ByteStream stream = new ByteStream();
+			stream.SetBytes(data);
+			stream.SetAddr(0L);
+
+			FileHeader header = new FileHeader();
+			header.LoadFromSource(stream);
+
+			// Reads and drops the placeholder, then reuses one instance for every record; the
+			// results are not kept.
+			Loudspeaker record = new Loudspeaker();
+			record.LoadFromSource(stream);
+
+			for (int i = 0; i < header.nRcd; i++)
+			{
+				record.LoadFromSource(stream);
+			}
 		}
 	}
 }

@@ -1,5 +1,6 @@
 using System;
 using ALSAZO.Base.Interfaces;
+using ALSAZO.Base.IO;
 using ALSAZO.Base.MemoryStream;
 
 
@@ -487,6 +488,25 @@ namespace EASE.Base.EASE4
 			writer.PutStringFixed( record.Footer , 132 );
 		}
 
+		/// <summary>
+		/// Skips the first 30 bytes of the file, then reads two records one after the other from
+		/// the same buffer; the second read overwrites the first.
+		/// </summary>
+		public static void LoadSample()
+		{
+			Room sample = new Room();
+			string path = "c:/EASE40Data/OUTDOOR/Speakers/st7-94.frd";
+			byte[] content;
+
+			FileSystem.ReadBytes( path, out content );
+
+			ByteStream buffer = new ByteStream();
+
+			buffer.SetBytes( content );
+			buffer.SetAddr( 30 );
+			sample.LoadFromSource( buffer );
+			sample.LoadFromSource( buffer );
+		}
 
 		#region Definitions
 		public enum ModeKind

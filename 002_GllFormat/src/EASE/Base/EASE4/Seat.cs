@@ -1,5 +1,6 @@
 using System;
 using ALSAZO.Base.Interfaces;
+using ALSAZO.Base.IO;
 using ALSAZO.Base.MemoryStream;
 
 namespace EASE.Base.EASE4
@@ -263,5 +264,32 @@ namespace EASE.Base.EASE4
             writer.PutInt32(this.data.Param4);
 		}
         
+        /// <summary>
+        /// Reads the header and every seat of a sample file into a single reused instance.
+        /// Nothing is returned.
+        /// </summary>
+        public static void LoadSample()
+        {
+            string fileName = @"u:/EASE40Data/Shoe40b/shoebox.fst";
+
+            byte[] bytes;
+            FileSystem.ReadBytes(fileName, out bytes);
+            ByteStream buffer = new ByteStream();
+           
+            buffer.SetBytes(bytes);
+            buffer.SetAddr(0);
+            
+            FileHeader header = new FileHeader();
+            header.LoadFromSource(buffer);
+            
+            Seat record = new Seat();
+            record.LoadFromSource(buffer);
+            
+            for (int i = 0; i < header.nRcd; i++)
+            {
+                record.LoadFromSource(buffer);
+            }
+        }
+
 	}
 }

@@ -129,5 +129,17 @@ namespace EASE.Base.EASE4
 
 		private Phase[] phases;
 		public Phase[] Phases { get { return phases; } }
+
+		/// <summary>
+		/// Loads one speaker set and writes it back out under another path.
+		/// </summary>
+		public static void LoadSample()
+		{
+			string filename;
+			SpeakerModel loadedData;
+			string file_lobdata = "U:/EASE40Data/lr14-oc.spk";
+			ReadFile( file_lobdata , out loadedData , out filename );
+			SaveFile( "C:\\Test.spk" , loadedData , out filename );
+		}
 	}
 }

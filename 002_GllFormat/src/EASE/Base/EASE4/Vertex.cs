@@ -1,5 +1,6 @@
 using System;
 using ALSAZO.Base.Interfaces;
+using ALSAZO.Base.IO;
 using ALSAZO.Base.MemoryStream;
 
 namespace EASE.Base.EASE4
@@ -95,6 +96,47 @@ namespace EASE.Base.EASE4
 			writer.PutString( position.Tag );
 
 			writer.PutInt32( position.Version );
+		}
+
+		/// <summary>
+		/// Reads a header and one position record, then reads as many more records as the header's
+		/// nRcd says. The same instance is reused, so only the last record read is kept.
+		/// </summary>
+		public static void LoadSample()
+		{
+			string file;
+			file = "U:/EASE SpeakerLab/FS/jbl4887.fvt";
+
+			byte[] buffer_content;
+
+			FileSystem.ReadBytes( file , out buffer_content );
+
+			ByteStream buffer = new ByteStream();
+
+			buffer.SetBytes( buffer_content );
+
+			/* Set file position to first data object */
+
+			buffer.SetAddr( 0 );
+
+			/* DATA OBJECT 1: Header */
+
+			FileHeader readConnect = new FileHeader();
+
+			readConnect.LoadFromSource( buffer );
+
+			/* DATA OBJECT 2: Geometrical Data */
+
+			Vertex readModel = new Vertex();
+
+			readModel.LoadFromSource( buffer );
+
+			/* Further data objects */
+
+			for( int k = 0 ; k < readConnect.nRcd ; k++ )
+			{
+				readModel.LoadFromSource( buffer );
+			}
 		}
 
 		#endregion
