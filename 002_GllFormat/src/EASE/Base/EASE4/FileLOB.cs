@@ -40,6 +40,8 @@ namespace EASE.Base.EASE4
                     {
                         record = new EASE.Base.EASE3.Lobe();
                         record.LoadFromSource(buffer);
+                        // Only the header fields of each record are copied over; see
+                        // ConvertLobe3ToLobe4.
                         sheets[o] = ConvertLobe3ToLobe4(record);
                     }
                     break;
@@ -103,7 +105,8 @@ namespace EASE.Base.EASE4
         }
 
         /// <summary>
-        /// Copies every field; the table is shared with the source, not cloned.
+        /// Copies only the named header fields; any further data in the polar record is not carried
+        /// into the sheet.
         /// </summary>
         public static Lobe ConvertLobe3ToLobe4(EASE.Base.EASE3.Lobe source)
         {

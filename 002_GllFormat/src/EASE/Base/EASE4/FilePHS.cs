@@ -99,7 +99,7 @@ namespace EASE.Base.EASE4
         }
 
         /// <summary>
-        /// Copies every field; the table is shared with the source, not cloned.
+        /// Copies only the header fields of the grid response record.
         /// </summary>
         public static Phase ConvertPhase3ToPhase4(EASE.Base.EASE3.Phase source)
         {
