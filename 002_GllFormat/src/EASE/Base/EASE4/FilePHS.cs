@@ -90,8 +90,16 @@ namespace EASE.Base.EASE4
             return true;
         }
 
+        public static void LoadDefaultPhs()
+        {
+            Phase[] sheets;
+            string error = "";
+            string cc = @"U:/EASE40Data/lr14-oc.phs";
+            ReadFile(cc, out sheets, out error);
+        }
+
         /// <summary>
-        /// Copies every field; the table is shared with the source, not cloned.
+        /// Copies only the header fields of the grid response record.
         /// </summary>
         public static Phase ConvertPhase3ToPhase4(EASE.Base.EASE3.Phase source)
         {
