@@ -133,6 +133,20 @@ namespace EASE.Base.GLL {
 			get { return AuthorizationInfos.AnyActive; }
 		}
 
+		public bool Accepts(AuthorizationInfo.FeatureKind kind) {
+			if (AuthorizationInfos.HasPermission(kind, Type)) {
+				return true;
+			}
+
+			for (int i = 0; i < document.BoxTypes.Count; i++) {
+				if (!AuthorizationInfos.HasPermission(kind, document.BoxTypes[i].Label, document.BoxTypes[i].Key)) {
+					return false;
+				}
+			}
+
+			return true;
+		}
+
 		public AuthorizationInfos AuthorizationInfos {
 			get {
 				if (licenses == null) {
