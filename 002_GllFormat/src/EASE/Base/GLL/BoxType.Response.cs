@@ -12,6 +12,13 @@ namespace EASE.Base.GLL
 	public  partial class BoxType
 	{
 		/// <summary>
+		/// Same as the full overload with null passed as its fourth argument.
+		/// </summary>
+		public void GetResponseAt(Vector3D p,IAirProperties calcMode,Element soundTemplates,LogSpectrumDefinition m,out TransferFunctionLsPs o)
+		{
+			GetResponseAt(p,calcMode,soundTemplates,null,m,out o);
+		}
+		/// <summary>
 		/// Sums the sources (all, or those listed in ind) at the point p given in box coordinates.
 		/// Each source gives its on-axis response times its directivity toward p, times the sum
 		/// filter of the element, less 20*log10(r) for the distance r from the reference distance,
@@ -84,21 +91,8 @@ namespace EASE.Base.GLL
 		/// </summary>
 		public SignalSpectrumLs GetMaxInputVoltageSpectrum(Element soundTemplates,LogSpectrumDefinition fset)
 		{
-			int [] ind = new int[Sources.Count];
-			for (int i=0;i<ind.Length;i++)
-			{
-				ind[i] = i;
-			}
-			return GetMaxInputVoltageSpectrum(soundTemplates,fset,ind);
-		}
-		/// <summary>
-		/// Like the overload above, but only for the given source indices.
-		/// </summary>
-		public SignalSpectrumLs GetMaxInputVoltageSpectrum(Element soundTemplates,LogSpectrumDefinition fset,int [] ind)
-		{
 			double [] db = new double[fset.NumberOfBands];
-			bool first = true;
-			foreach (int i in ind)
+			for (int i=0;i<Sources.Count;i++)
 			{
 				SignalSpectrumLs spl = Sources[i].SourceDefRef.SourceDefX.GetMaxInputVoltageSpectrum(fset);
 				TransferFunctionLsPs filter = soundTemplates.GetSumFilter(i,fset);
@@ -107,31 +101,76 @@ namespace EASE.Base.GLL
 				for (int j=0;j<fset.NumberOfBands;j++)
 				{
 					dbtmp[j] -= filter.GetLevelAtLogFreq(fset.GetLogFreqFromBand(j));
-					if (dbtmp[j]<db[j]||first)
+					// Both arrays are indexed to fset.NumberOfBands, so each source spectrum must have at
+					// least that many points.
+					if (dbtmp[j]<db[j]||i==0)
 					{
 						db[j] = dbtmp[j];
 					}
 				}
-				first = false;
 			}
 			SignalSpectrumLs ret = new SignalSpectrumLs(fset);
 			ret.SetLevel(fset,db);
 			return ret;
 		}
 		/// <summary>
+		/// Like the overload above, but only for the given source indices. An empty ind leaves y
+		/// null, and null is passed to SetLevel.
+		/// </summary>
+		public SignalSpectrumLs GetMaxInputVoltageSpectrum(Element soundTemplates,LogSpectrumDefinition fset,int [] ind)
+		{
+			double  [] y = null;
+			foreach(int i in ind)
+			{
+				SignalSpectrumLs spl = Sources[i].SourceDefRef.SourceDefX.GetMaxInputVoltageSpectrum(fset);
+				TransferFunctionLsPs filter = soundTemplates.GetSumFilter(i,fset);
+				LogSpectrumDefinition fout; double [] ytmp;
+				spl.GetLevel(out fout,out ytmp);
+				for (int j=0;j<fset.NumberOfBands;j++)
+				{
+					ytmp[j] -= filter.GetLevelAtLogFreq(fset.GetLogFreqFromBand(j));
+				}
+				if (y==null)
+				{
+					y = ytmp;
+				}
+				else
+				{
+					for (int j=0;j<fset.NumberOfBands;j++)
+					{
+						y[j] = System.Math.Min(y[j],ytmp[j]);
+					}
+				}
+			}
+			SignalSpectrumLs ret = new SignalSpectrumLs(fset);
+			ret.SetLevel(fset,y);
+			return ret;
+		}
+		/// <summary>
 		/// Calculates the maximum broadband input voltage so that no source exceeds its own
 		/// maximum: the input signal, normalized to 0 dB, is filtered by each source's sum filter,
 		/// and the source's maximum voltage divided by the filtered signal's broadband magnitude.
-		/// max gets the smallest maximum voltage of the sources.
+		/// max gets the smallest maximum voltage of the sources. With no sources both are 0.
 		/// </summary>
 		public double GetMaxInputVoltageBroadband(Element soundTemplates,SignalSpectrumLs target,out double max)
 		{
-			int [] ind = new int[Sources.Count];
-			for (int i=0;i<ind.Length;i++)
+			double ret=0;
+			max = 0;
+			for (int i=0; i<Sources.Count;i++)
 			{
-				ind[i] = i;
+				double smax = Sources[i].SourceDefRef.SourceDefX.GetMaxInputVoltageBroadband();
+				if (smax<max||i==0) max=smax;
+				SignalSpectrumLs inp = target.CopyDeep();
+				inp.Multiply(soundTemplates.GetSumFilter(i,target.Definition));
+				double tmax = inp.GetSumLevel();
+				// The level in dB becomes a linear factor, for example 6 dB gives about 1.995, so a
+				// box maximum of 100 allows about 50.1.
+				double gain = System.Math.Pow(10,tmax/20);
+				double maxc = smax/gain;
+				if (maxc < ret||i==0) ret = maxc;
 			}
-			return GetMaxInputVoltageBroadband(soundTemplates,target,out max,ind);
+
+			return ret;
 		}
 		/// <summary>
 		/// Like the overload above, but only for the given source indices.
