@@ -37,10 +37,13 @@ namespace EASE.Base.GLL
 		}
 
 		/// <summary>
-		/// Writes the configuration to path; a failure to write throws.
+		/// SaveFile writes the system to path and reports false only for an Error status.
 		/// </summary>
-		public static void SaveFile(string path, GenSystem preset, GenSystemConfig selection) {
-			WriteSystemToPath(path, preset, selection);
+		public static bool SaveFile(string path, GenSystem preset, GenSystemConfig selection) {
+			if (WriteSystemToPath(path, preset, selection) == ProcessResult.Error) {
+				return false;
+			}
+			return true;
 		}
 
 		/// <summary>
