@@ -23,6 +23,17 @@ namespace EASE.Base.GLL
 			l_typeName=typeName;
 			l_curve.Position.Set(px,py,pz);
 		}
+		public ClusterBox(string typeName,double px,double py,double pz,double qx,double qy,double qz,string unserializedId)
+		{
+			l_typeName = "";
+			l_curve = new System3D();
+			l_comment = "";
+			l_typeName=typeName;
+			l_curve.Position.Set(px,py,pz);
+			l_curve.Angles.Set(qx,qy,qz);
+			// The unserializedId argument is stored as Label.
+			l_comment=unserializedId;
+		}
 		public ClusterBox CopyDeep()
 		{
 			ClusterBox obj=new ClusterBox();

@@ -170,6 +170,9 @@ namespace EASE.Base.GLL
 		}
 	}
 
+	/// <summary>
+	/// Class to describe various "levels of display" and "access rights" to source libraries
+	/// </summary>
 	public class IncludeFileBuffer : ObjectKLSCBuffer<IncludeFile>
 	{
 		public new IncludeFileBuffer CopyDeep()

@@ -1,5 +1,7 @@
 using ALSAZO.Base.Interfaces;
 using ALSAZO.Base.MemoryStream;
+using ALSAZO.SignalProc;
+using ALSAZO.SignalProc.Base;
 
 namespace EASE.Base.GLL
 {
@@ -160,6 +162,11 @@ namespace EASE.Base.GLL
         object ICopyDeepProvider.CopyDeep()
         {
             return CopyDeep();
+        }
+
+        public void GetResponseAtAngle(double lower, double upper, LogSpectrumDefinition axis, ComplexSequence.NativeDataType mode, ComplexDensitySpectrum input, out ComplexDensitySpectrum output)
+        {
+            data.GetResponseAtAngle(lower, upper, axis, mode, input, out output);
         }
 
     }
