@@ -1,17 +1,14 @@
 namespace EASE.Base.GLL
 {
-	using System.Collections.Generic;
+	using ALSAZO.Base.Generic;
 	/// <summary>
 	/// List of GenSystemCenter items.
 	/// </summary>
-	public  class GenSystemCenterList : List<GenSystemCenter>
+	public  class GenSystemCenterList : ObjectLSCBuffer<EASE.Base.GLL.GenSystemCenter>
 	{
-		public GenSystemCenterList CopyDeep()
+		public new GenSystemCenterList CopyDeep()
 		{
-			GenSystemCenterList obj=new GenSystemCenterList();
-			foreach (GenSystemCenter item in this)
-				obj.Add(item.CopyDeep());
-			return obj;
+			return (GenSystemCenterList)base.CopyDeep();
 		}
 		public GenSystemCenterList()
 		{
