@@ -1,55 +1,83 @@
-using ALSAZO.Base.Interfaces;
-using ALSAZO.Base.MemoryStream;
-
 namespace ALSAZO.Base.Generic
 {
-	/// <summary>
-	/// A double value with a label.
-	/// </summary>
+	using ALSAZO.Base.Interfaces;
+	using ALSAZO.Base.MemoryStream;
+
+	#region Library Value
 	public class LabeledValueD : IObjectLSC
 	{
-		public string Label { get; set; }
-		public double Value { get; set; }
+		private double value;
+		private string name = "";
 
 		public LabeledValueD()
 		{
-			Label = "";
 		}
-
-		public void SaveToTarget(ISaveTarget cTarget)
+		public LabeledValueD(string strString, double dMms)
 		{
-			SaveSegment32 cSegment = new SaveSegment32(cTarget);
-			cSegment.Open();
-			cTarget.PutInt16(0);	// object id
-			cTarget.PutInt16(0);	// version
-			cTarget.PutString(Label);
-			cTarget.PutDouble(Value);
-			cSegment.Close();
+			name = strString;
+			value = dMms;
 		}
-
-		public int LoadFromSource(ILoadSource cSource)
+		public LabeledValueD CopyDeep()
 		{
-			long nAddr = cSource.GetAddr();
-			int nSize = cSource.GetInt32();
-			if (nSize <= 0)
-				return -1;
-			int nResult = -1;
-			if (cSource.GetInt16() == 0 && cSource.GetInt16() >= 0)
+			LabeledValueD wavelengthCopy = new LabeledValueD();
+			wavelengthCopy.Value = value;
+			wavelengthCopy.Label = name;
+			return wavelengthCopy;
+		}
+		public double Value { get { return this.value; } set { this.value = value; } }
+		public string Label { get { return name; } set { name = value; } }
+		public int LoadFromSource(ILoadSource reader)
+		{
+			long nPos = reader.GetAddr();
+			int nFieldSize = reader.GetInt32();
+			if (nFieldSize <= 0)
 			{
-				Label = cSource.GetString();
-				Value = cSource.GetDouble();
-				nResult = 0;
+				return -1;
 			}
-			cSource.SetAddr(nAddr + nSize);
-			return nResult;
+			short iReleaseVersion = reader.GetInt16();
+			if (iReleaseVersion < 0 || iReleaseVersion > 0)
+			{
+				reader.SetAddr(nPos+nFieldSize);
+				return -1;
+			}
+			short iCodingVersion = reader.GetInt16();
+			if (iCodingVersion >= 0)
+			{
+				name = reader.GetString();
+				// Name comes before value here. The writer must keep the same order.
+				value = reader.GetDouble();
+			}
+			reader.SetAddr(nPos + nFieldSize);
+			return 0;
 		}
-
-		public object CopyDeep()
+		public void SaveToTarget(ISaveTarget writer)
 		{
-			LabeledValueD cCopy = new LabeledValueD();
-			cCopy.Label = Label;
-			cCopy.Value = Value;
-			return cCopy;
+			SaveSegment32 objectSeg = new SaveSegment32(writer);
+			objectSeg.Open();
+			//	Object
+			short iReleaseVersion = 0;
+			writer.PutInt16(iReleaseVersion);
+			short iCodingVersion = 0;
+			writer.PutInt16(iCodingVersion);
+			//	Object-Identity
+			writer.PutString(name);
+			//	Object-Attributes
+			writer.PutDouble(value);
+			objectSeg.Close();
+		}
+		object ICopyDeepProvider.CopyDeep()
+		{
+			return CopyDeep();
 		}
 	}
+
+	public class LabeledValueDBuffer : ObjectLSCBuffer<LabeledValueD>
+	{
+		public new LabeledValueDBuffer CopyDeep()
+		{
+			return (LabeledValueDBuffer)base.CopyDeep();
+		}
+	}
+	//	===============================================================================
+	#endregion Library Value
 }

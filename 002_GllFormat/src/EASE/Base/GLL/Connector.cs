@@ -12,7 +12,7 @@ namespace EASE.Base.GLL
 		private string l_name = "";
 		private string l_axis = "";
 		private string l_label = "";
-		private ObjectLSCBuffer<LabeledValueD> l_values = new ObjectLSCBuffer<LabeledValueD>();
+		private LabeledValueDBuffer l_values = new LabeledValueDBuffer();
 		public Connector()
 		{
 		}
@@ -31,7 +31,7 @@ namespace EASE.Base.GLL
 			obj.UpperBox = l_name;
 			obj.LowerBox = l_axis;
 			obj.Frame = l_label;
-			obj.Angles = (ObjectLSCBuffer<LabeledValueD>)l_values.CopyDeep();
+			obj.Angles = l_values.CopyDeep();
 
 			return obj;
 		}
@@ -50,7 +50,7 @@ namespace EASE.Base.GLL
 			get { return l_label;}
 			set { l_label = value; }
 		}
-		public ObjectLSCBuffer<LabeledValueD> Angles
+		public LabeledValueDBuffer Angles
 		{
 			get { return l_values;}
 			set { l_values = value; }
