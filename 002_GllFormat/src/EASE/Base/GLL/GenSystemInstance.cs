@@ -14,6 +14,10 @@ namespace EASE.Base.GLL
     public class GenSystemInstance
     {
 
+        private TransferFunctionLsPs element;
+
+        private double level;
+
         private const double Tolerance = 0.5;
 
         private GenSystemSetup configuration = new GenSystemSetup();
@@ -24,10 +28,17 @@ namespace EASE.Base.GLL
 
         private System3D system = new System3D();
 
+        private double[] leftResponse = new double[21];
+
+        private double[] rightResponse = new double[21];
+
         /// <summary>
-        /// Set by SetUpdateComponentsFlag; Rebuild clears it after regrouping.
+        /// Set by SetUpdateComponentsFlag; Rebuild clears it after regrouping. Level has its own
+        /// flag.
         /// </summary>
         private bool isDirty = true;
+
+        private bool isLevelDirty = true;
 
         /// <summary>
         /// Initializes a new instance of the <see cref="GenSystemInstance" /> class.
@@ -38,7 +49,8 @@ namespace EASE.Base.GLL
         }
 
         /// <summary>
-        /// A new instance starts dirty, so the copy rebuilds its groups on first use.
+        /// A new instance starts dirty, so the copy rebuilds its groups on first use; element and
+        /// level are not copied.
         /// </summary>
         public GenSystemInstance CopyDeep()
         {
@@ -74,8 +86,37 @@ namespace EASE.Base.GLL
             }
         }
 
+        public TransferFunctionLsPs Element
+        {
+            get
+            {
+                return this.element;
+            }
+            set
+            {
+                this.element = value;
+            }
+        }
+
+        public double[] LeftResponse
+        {
+            get
+            {
+                return this.leftResponse;
+            }
+        }
+
+        public double[] RightResponse
+        {
+            get
+            {
+                return this.rightResponse;
+            }
+        }
+
         /// <summary>
-        /// Rebuilds one center per box and the source groups.
+        /// Rebuilds one center per box and the source groups; it also clears element and marks
+        /// the level stale.
         /// </summary>
         private void Rebuild()
         {
@@ -88,7 +129,6 @@ namespace EASE.Base.GLL
             for (int i = 0; i < this.configuration.Boxes.Count; i++)
             {
                 this.equalizers.Add(new GenSystemCenter());
-                this.equalizers[i].Box = i;
                 this.equalizers[i].System.Position = this.configuration.GetElemPosition(i).CopyDeep();
                 this.equalizers[i].System.Angles = this.configuration.GetElemAngles(i).CopyDeep();
                 this.equalizers[i].System.TransformFrom(this.system);
@@ -204,7 +244,11 @@ namespace EASE.Base.GLL
 
                                 GenSystemCenter record = new GenSystemCenter();
                                 record.Box = i;
-                                record.SourceIndices = cells[x, y, z].ToArray();
+                                record.SourceIndices = new int[cells[x, y, z].Count];
+                                for (int k = 0; k < cells[x, y, z].Count; k++)
+                                {
+                                    record.SourceIndices[k] = cells[x, y, z][k];
+                                }
 
                                 // The record is placed at its first source, in the order sources
                                 // were added.
@@ -218,6 +262,8 @@ namespace EASE.Base.GLL
                 }
             }
 
+            this.element = null;
+            this.isLevelDirty = true;
             this.isDirty = false;
         }
 
@@ -232,13 +278,46 @@ namespace EASE.Base.GLL
         public void SetUpdateComponentsFlag()
         {
             this.isDirty = true;
+            this.element = null;
+            this.isLevelDirty = true;
+        }
+
+        public void ResetAll()
+        {
+            SetUpdateComponentsFlag();
+        }
+
+        public GenSystemCenterList Equalizers
+        {
+            get
+            {
+                if (this.isDirty)
+                {
+                    this.Rebuild();
+                }
+
+                return this.equalizers;
+            }
+        }
+
+        public GenSystemCenterList Records
+        {
+            get
+            {
+                if (this.isDirty)
+                {
+                    this.Rebuild();
+                }
+
+                return this.records;
+            }
         }
 
         /// <summary>
         /// Computes a box, or the listed sources, at the receiver; delay is the distance from
         /// reference divided by the speed of sound, and it is taken out of the response.
         /// </summary>
-        private void ComputeBoxResponseAt(int box, Vector3D receiver, IAirProperties air, bool airAttenOn, Vector3D reference, int[] indices, LogSpectrumDefinition def, out TransferFunctionLsPs result, out double delay)
+        public void ComputeBoxResponseAt(int box, Vector3D receiver, IAirProperties air, bool airAttenOn, Vector3D reference, int[] indices, LogSpectrumDefinition def, out TransferFunctionLsPs result, out double delay)
         {
             if (this.isDirty)
             {
@@ -270,7 +349,7 @@ namespace EASE.Base.GLL
             result = output;
         }
 
-        private void ComputeBoxResponseAt(int box, Vector3D receiver, IAirProperties air, bool airAttenOn, LogSpectrumDefinition def, out TransferFunctionLsPs result, out double delay)
+        public void ComputeBoxResponseAt(int box, Vector3D receiver, IAirProperties air, bool airAttenOn, LogSpectrumDefinition def, out TransferFunctionLsPs result, out double delay)
         {
             if (this.isDirty)
             {
@@ -290,7 +369,17 @@ namespace EASE.Base.GLL
             this.ComputeBoxResponseAt(this.records[center].Box, receiver, air, airAttenOn, this.records[center].System.Position.CopyDeep(), this.records[center].SourceIndices, def, out result, out delay);
         }
 
-        private SignalSpectrumLs GetElemMaxInputVoltageSpectrum(int box, LogSpectrumDefinition def)
+        public MultiSectionRange GetElemFrequencyRange(int box)
+        {
+            if (this.isDirty)
+            {
+                this.Rebuild();
+            }
+
+            return this.configuration.GetElemFrequencyRange(box);
+        }
+
+        public SignalSpectrumLs GetElemMaxInputVoltageSpectrum(int box, LogSpectrumDefinition def)
         {
             if (this.isDirty)
             {
@@ -300,7 +389,17 @@ namespace EASE.Base.GLL
             return this.configuration.GetElemMaxInputVoltageSpectrum(box, def);
         }
 
-        private double GetElemMaxInputVoltageBroadband(int box, SignalSpectrumLs target, out double delay)
+        public SignalSpectrumLs GetElemMaxInputVoltageSpectrum(int box, int[] sourceIndices, LogSpectrumDefinition def)
+        {
+            if (this.isDirty)
+            {
+                this.Rebuild();
+            }
+
+            return this.configuration.GetElemMaxInputVoltageSpectrum(box, sourceIndices, def);
+        }
+
+        public double GetElemMaxInputVoltageBroadband(int box, SignalSpectrumLs target, out double delay)
         {
             if (this.isDirty)
             {
@@ -308,6 +407,16 @@ namespace EASE.Base.GLL
             }
 
             return this.configuration.GetElemMaxInputVoltageBroadband(box, target, out delay);
+        }
+
+        public double GetElemMaxInputVoltageBroadband(int box, int[] sourceIndices, SignalSpectrumLs target, out double delay)
+        {
+            if (this.isDirty)
+            {
+                this.Rebuild();
+            }
+
+            return this.configuration.GetElemMaxInputVoltageBroadband(box, sourceIndices, target, out delay);
         }
 
         /// <summary>
@@ -337,7 +446,7 @@ namespace EASE.Base.GLL
             MultiSectionRange totals = new MultiSectionRange();
             for (int i = 0; i < this.Setup.Boxes.Count; i++)
             {
-                totals.AddRange(this.configuration.GetElemFrequencyRange(i));
+                totals.AddRange(this.GetElemFrequencyRange(i));
             }
 
             return totals;
@@ -436,6 +545,42 @@ namespace EASE.Base.GLL
             }
         }
 
+        public void GetSystemMaxInput(int box, int[] sourceIndices, bool bUseMaximum, LogSpectrumDefinition def, InputSignalDescriptor band, out SignalSpectrumLs arrayCurve, out SignalSpectrumLs targetCurve, out double offset, out double range)
+        {
+            SignalSpectrumLs target = band.GetSignalSpectrum(0.0, def);
+            offset = -200.0;
+            range = 0.0;
+            if (bUseMaximum)
+            {
+                LogSpectrumDefinition thirds = CLogSpectrum.GetStandardDefinition(CLogSpectrum.ELogResolution.e1o3);
+                SignalSpectrumLs smoothedArray = GetElemMaxInputVoltageSpectrum(box, sourceIndices, def).Resample(thirds);
+                arrayCurve = smoothedArray.CopyDeep();
+                SignalSpectrumLs smoothedTarget = target.Resample(thirds);
+                smoothedArray.GetLevel(out var arrayDef, out var arrayLevels);
+                smoothedTarget.GetLevel(out var targetDef, out var targetLevels);
+                for (int i = 0; i < arrayLevels.Length; i++)
+                {
+                    if (i == 0 || arrayLevels[i] - targetLevels[i] < offset)
+                    {
+                        offset = arrayLevels[i] - targetLevels[i];
+                    }
+                }
+
+                smoothedTarget.AddGain(offset);
+                targetCurve = smoothedTarget.CopyDeep();
+            }
+            else
+            {
+                double delay;
+                double minimum = this.GetElemMaxInputVoltageBroadband(box, sourceIndices, target, out delay);
+                offset = 20.0 * Math.Log10(minimum);
+                range = 20.0 * Math.Log10(delay / minimum);
+                target.AddGain(offset);
+                arrayCurve = target.CopyDeep();
+                targetCurve = target.CopyDeep();
+            }
+        }
+
         public TransferFunctionLsPs GetSystemSensitivity(LogSpectrumDefinition def)
         {
             AirProperties air = new AirProperties(new AirLossISO9613(), def);
@@ -445,6 +590,37 @@ namespace EASE.Base.GLL
             ComputeSystemResponseAt(new Vector3D(0.0, 0.0 - distance, 0.0), air, false, def, out var result);
             result.AddGain(20.0 * Math.Log10(distance));
             return result;
+        }
+
+        private void ComputeLevel()
+        {
+            if (!this.isLevelDirty)
+            {
+                return;
+            }
+
+            LogSpectrumDefinition presetDef = CLogSpectrum.GetEASE4ThirdOctaveDefinition();
+            double lower = presetDef.GetFrequencyLower(0);
+            double upper = presetDef.GetFrequencyUpper(20);
+            InputSignalDescriptor band = new InputSignalDescriptor(lower, upper);
+            LogSpectrumDefinition def = CLogSpectrum.GetStandardDefinition(CLogSpectrum.ELogResolution._24PPO);
+            this.GetSystemMaxInput(false, def, band, out var arrayCurve, out var targetCurve, out var offset, out var range);
+            // 20*log10(2.828427) is about 9.03 dB and is taken off the target level.
+            this.level = targetCurve.GetSumLevel() - 20.0 * Math.Log10(2.828427);
+            this.isLevelDirty = false;
+        }
+
+        /// <summary>
+        /// Cached until SetUpdateComponentsFlag; the first call after it runs the whole comparison.
+        /// </summary>
+        public double Level()
+        {
+            if (this.isLevelDirty)
+            {
+                this.ComputeLevel();
+            }
+
+            return this.level;
         }
     }
 }
