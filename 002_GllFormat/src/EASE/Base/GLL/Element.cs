@@ -348,6 +348,19 @@ namespace EASE.Base.GLL
       return CopyDeep();
     }
 
+    internal static void RunSelfTest()
+    {
+      // This test builds a one-source element with a gain and evaluates its first sum filter at
+      // log10(100) = 2 on a 100-based axis.
+      var line= new Element("Test", 1, 0);
+      line.Gain=-5;
+      line.ResetSumFilterCache();
+      var axis= new LogSpectrumDefinition(100, 3, 21);
+      var element=line.GetSumFilter(0, axis);
+      var frequency=Math.Log10(100);
+      double low, high;
+      element.GetLevelPhaseAtLogFreq(frequency, out low, out high);
+    }
   }
 
   public class ElementBuffer : ObjectLSCBuffer<Element>
