@@ -1159,6 +1159,8 @@ namespace EASE.GUI
 			// The view is refreshed first because the bitmap is copied from the screen. The active
 			// view must be visible and unobscured for the copy to show it.
 			this.Refresh();
+			// Lets a closing menu or dialog go and the views repaint (Mono paints them later).
+			Application.DoEvents();
 
 			// Grab bitmap--------------------------------------------------
 

@@ -83,8 +83,6 @@ namespace ALSAZO.Base.GUI
 
 				if (cDialog.ShowDialog(cOwner) != DialogResult.OK)
 					return false;
-				// Lets the dialog's window go before the caller copies the view from the screen.
-				Application.DoEvents();
 
 				sPath = FileSystem.AddDirSeparator(Path.GetDirectoryName(cDialog.FileName));
 				sFile = Path.GetFileName(cDialog.FileName);
