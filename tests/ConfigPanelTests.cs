@@ -22,7 +22,6 @@ public class ConfigPanelTests
 {
 	static readonly string c_sSample = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "sample.gll");
 
-	ViewerForm m_pForm;
 	GLLConfigControl m_pPanel;
 	GenFilterBankEditorControl m_pEditor;
 	GenSystem m_cSystem;
@@ -34,31 +33,18 @@ public class ConfigPanelTests
 		get { return m_cInstance.Setup.Config; }
 	}
 
-	static T Get<T>(object cObject, string sField)
-	{
-		return (T)cObject.GetType().GetField(sField, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(cObject);
-	}
-
 	void Open(Action<GenSystem> cChange, Action cJob)
 	{
 		Assert.True(GllPersistence.LoadFile(c_sSample, out m_cSystem));
 		cChange(m_cSystem);
-		m_pForm = new ViewerForm();
-		m_pPanel = Get<GLLConfigControl>(m_pForm, "mcpGllConfigControl");
-		m_pEditor = Get<GenFilterBankEditorControl>(m_pForm, "mcpLogFilterBankEditor");
-		m_pPanel.GLLConfigChanged += (s, e) => m_nChanged++;
-		Exception cError = null;
-		m_pForm.Shown += delegate
+		ViewerFormTests.RunViewer(null, new BalloonViewerSettings(), delegate(ViewerForm cForm)
 		{
-			m_cInstance = Get<GenSystemInstance>(m_pForm, "mGenSystemInstance");
-			try { cJob(); }
-			catch (Exception x) { cError = x; }
-			m_pForm.Close();
-		};
-		string sPath = "", sExt = "png";
-		m_pForm.ShowForm(m_cSystem, null, ref sPath, ref sExt, new BalloonViewerSettings(), false, false, false);
-		if (cError != null)
-			throw new Exception("panel job failed", cError);
+			m_pPanel = ViewerFormTests.Get<GLLConfigControl>(cForm, "mcpGllConfigControl");
+			m_pEditor = ViewerFormTests.Get<GenFilterBankEditorControl>(cForm, "mcpLogFilterBankEditor");
+			m_cInstance = ViewerFormTests.Get<GenSystemInstance>(cForm, "mGenSystemInstance");
+			m_pPanel.GLLConfigChanged += (s, e) => m_nChanged++;
+			cJob();
+		}, m_cSystem);
 	}
 
 	static List<T> FindAll<T>(Control pParent, Func<T, bool> fMatch = null) where T : Control

@@ -88,7 +88,7 @@ public class ViewerFormTests
 {
 	static readonly string c_sSample = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "sample.gll");
 
-	static T Get<T>(object cObject, string sField)
+	internal static T Get<T>(object cObject, string sField)
 	{
 		return (T)cObject.GetType().GetField(sField, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(cObject);
 	}
@@ -136,7 +136,7 @@ public class ViewerFormTests
 		return (T)cParent.Controls.Find(sName, true)[0];
 	}
 
-	static void RunViewer(string sFile, BalloonViewerSettings cSettings, Action<ViewerForm> cJobs)
+	internal static void RunViewer(string sFile, BalloonViewerSettings cSettings, Action<ViewerForm> cJobs, GenSystem cSystem = null)
 	{
 		ViewerForm cForm = new ViewerForm();
 		Exception cError = null;
@@ -147,7 +147,7 @@ public class ViewerFormTests
 			cForm.Close();
 		};
 		string sPath = "", sExt = "png";
-		cForm.ShowForm(null, sFile, ref sPath, ref sExt, cSettings, false, false, false);
+		cForm.ShowForm(cSystem, sFile, ref sPath, ref sExt, cSettings, false, false, false);
 		if (cError != null)
 			throw new Exception("viewer job failed", cError);
 	}
