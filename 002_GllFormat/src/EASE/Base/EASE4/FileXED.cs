@@ -36,7 +36,7 @@ namespace EASE.Base.EASE4
             string sIUnit = cKP.CurrLine.GetItemString(2).ToLower();
             if (sIUnit != "meter" && sIUnit != "meters") return false;
             // Coordinates are multiplied by this factor as they are read.
-            double iDimConv = (sIUnit == "meter") ? 1.0 : 0.3048;
+            double iDimConv = (sIUnit == "meter" || sIUnit == "meters") ? 1.0 : 0.3048;
 
             while (cKP.MoveToNextLine(out key))
             {
