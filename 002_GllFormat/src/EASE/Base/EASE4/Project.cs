@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 
 namespace EASE.Base.EASE4
 {
@@ -253,13 +254,17 @@ namespace EASE.Base.EASE4
             Room cRoom = cProject.Room;
             FileFRD.SaveFile(sPathFileRoomFRD, cRoom);
 
-            // Every part after the room is written only when it has entries. A file already
-            // present under this base name with this extension is left untouched, and a later
-            // ReadFile would load it.
+            // Every part after the room is written only when it has entries. For an empty part, a
+            // file already present under this base name with this extension is removed, so a later
+            // ReadFile does not load it.
             if (cProject.Vertices.Count > 0)
             {
                 string sPathFileVerticesFVT = sPathFileProjectwoExt + ".FVT";
                 FileFVT.SaveFile(sPathFileVerticesFVT, cProject.Vertices);
+            }
+            else
+            {
+                DeletePartFile(sPathFileProjectwoExt + ".FVT");
             }
 
             if (cProject.Edges.Count > 0)
@@ -267,11 +272,19 @@ namespace EASE.Base.EASE4
                 string sPathFileEdgesFED = sPathFileProjectwoExt + ".FED";
                 FileFED.SaveFile(sPathFileEdgesFED, cProject.Edges);
             }
+            else
+            {
+                DeletePartFile(sPathFileProjectwoExt + ".FED");
+            }
 
             if (cProject.Faces.Count > 0)
             {
                 string sPathFileFacesFFC = sPathFileProjectwoExt + ".FFC";
                 FileFFC.SaveFile(sPathFileFacesFFC, cProject.Faces);
+            }
+            else
+            {
+                DeletePartFile(sPathFileProjectwoExt + ".FFC");
             }
 
             if (cProject.Loudspeakers.Count > 0)
@@ -279,11 +292,19 @@ namespace EASE.Base.EASE4
                 string sPathFileLoudspeakersFLD = sPathFileProjectwoExt + ".FLD";
                 FileFLD.SaveFile(sPathFileLoudspeakersFLD, cProject.Loudspeakers);
             }
+            else
+            {
+                DeletePartFile(sPathFileProjectwoExt + ".FLD");
+            }
 
             if (cProject.Areas.Count > 0)
             {
                 string sPathFileAreasFAR = sPathFileProjectwoExt + ".FAR";
                 FileFAR.SaveFile(sPathFileAreasFAR, cProject.Areas);
+            }
+            else
+            {
+                DeletePartFile(sPathFileProjectwoExt + ".FAR");
             }
 
             if (cProject.Seats.Count > 0)
@@ -291,11 +312,19 @@ namespace EASE.Base.EASE4
                 string sPathFileSeatsFST = sPathFileProjectwoExt + ".FST";
                 FileFST.SaveFile(sPathFileSeatsFST, cProject.Seats);
             }
+            else
+            {
+                DeletePartFile(sPathFileProjectwoExt + ".FST");
+            }
 
             if (cProject.Lamps.Count > 0)
             {
                 string sPathFileLampsFLM = sPathFileProjectwoExt + ".FLM";
                 FileFLM.SaveFile(sPathFileLampsFLM, cProject.Lamps);
+            }
+            else
+            {
+                DeletePartFile(sPathFileProjectwoExt + ".FLM");
             }
 
             if (cProject.Diodes.Count > 0)
@@ -303,11 +332,19 @@ namespace EASE.Base.EASE4
                 string sPathFileDiodesFDI = sPathFileProjectwoExt + ".FDI";
                 FileFDI.SaveFile(sPathFileDiodesFDI, cProject.Diodes);
             }
+            else
+            {
+                DeletePartFile(sPathFileProjectwoExt + ".FDI");
+            }
 
             if (cProject.Bodies.Count > 0)
             {
                 string sPathFileBodiesFBY = sPathFileProjectwoExt + ".FBY";
                 FileFBY.SaveFile(sPathFileBodiesFBY, cProject.Bodies);
+            }
+            else
+            {
+                DeletePartFile(sPathFileProjectwoExt + ".FBY");
             }
 
             if (cProject.HornBook.Count > 0)
@@ -315,11 +352,19 @@ namespace EASE.Base.EASE4
                 string sPathFileHornBookFHN = sPathFileProjectwoExt + ".FHN";
                 FileFHN.SaveFile(sPathFileHornBookFHN, cProject.HornBook, cProject.HornBookPaths);
             }
+            else
+            {
+                DeletePartFile(sPathFileProjectwoExt + ".FHN");
+            }
 
             if (cProject.WallBook.Count > 0)
             {
                 string sPathFileWallBookFWM = sPathFileProjectwoExt + ".FWM";
                 FileFWM.SaveFile(sPathFileWallBookFWM, cProject.WallBook, cProject.WallBookPaths);
+            }
+            else
+            {
+                DeletePartFile(sPathFileProjectwoExt + ".FWM");
             }
 
             if (cProject.TapeBook.Count > 0)
@@ -327,11 +372,19 @@ namespace EASE.Base.EASE4
                 string sPathFileTapeBookFTP = sPathFileProjectwoExt + ".FTP";
                 FileFTP.SaveFile(sPathFileTapeBookFTP, cProject.TapeBook, cProject.TapeBookPaths);
             }
+            else
+            {
+                DeletePartFile(sPathFileProjectwoExt + ".FTP");
+            }
 
             if (cProject.BulbBook.Count > 0)
             {
                 string sPathFileBulbBookFBL = sPathFileProjectwoExt + ".FBL";
                 FileFBL.SaveFile(sPathFileBulbBookFBL, cProject.BulbBook, cProject.BulbBookPaths);
+            }
+            else
+            {
+                DeletePartFile(sPathFileProjectwoExt + ".FBL");
             }
 
             if (cProject.IModBook.Count > 0)
@@ -339,11 +392,27 @@ namespace EASE.Base.EASE4
                 string sPathFileIModBookFMO = sPathFileProjectwoExt + ".FMO";
                 FileFMO.SaveFile(sPathFileIModBookFMO, cProject.IModBook, cProject.IModBookPaths);
             }
+            else
+            {
+                DeletePartFile(sPathFileProjectwoExt + ".FMO");
+            }
 
             if (cProject.IRadBook.Count > 0)
             {
                 string sPathFileIRadBookFRA = sPathFileProjectwoExt + ".FRA";
                 FileFRA.SaveFile(sPathFileIRadBookFRA, cProject.IRadBook, cProject.IRadBookPaths);
+            }
+            else
+            {
+                DeletePartFile(sPathFileProjectwoExt + ".FRA");
+            }
+        }
+
+        private static void DeletePartFile(string sPathFile)
+        {
+            if (File.Exists(sPathFile))
+            {
+                File.Delete(sPathFile);
             }
         }
 
