@@ -535,8 +535,8 @@ namespace EASE.Base.GLL
                 }
             }
 
-            // The speaker model grid is always 72 x 37 points. The source balloons must have at
-            // least that many points in both dimensions, or indexing fails.
+            // The speaker model grid is always 72 x 37 points. Coarser source balloons are mapped
+            // onto it by taking the nearest lower source point.
             for (int p = 0; p < 72; p++)
             {
                 for (int t = 0; t < 37; t++)
@@ -544,13 +544,15 @@ namespace EASE.Base.GLL
                     for (int f = 0; f < cLogSpecDef.NumberOfBands; f++)
                     {
                         int nIdx = cBasicSourceDef.LogSpectrumDefinition.GetBandIndex(cLogSpecDef.GetFrequency(f));
+                        int nP = p * cBasicSourceDef.Balloons[nIdx].Level.GetLength(0) / 72;
+                        int nT = t * (cBasicSourceDef.Balloons[nIdx].Level.GetLength(1) - 1) / 36;
                         // Levels and phases are stored as hundredths in a short. For example,
                         // 3.456 becomes 345, because the cast truncates toward zero. Values beyond
                         // ±327.67 do not fit into a short.
                         cSourceModelLib.Lobes[f].XMyLobe.Fade[t, p] =
-                            (short)(cBasicSourceDef.Balloons[nIdx].Level[p, t] * 100);
+                            (short)(cBasicSourceDef.Balloons[nIdx].Level[nP, nT] * 100);
                         cSourceModelLib.Phases[f].XMyPhase.Fade[t, p] =
-                            (short)(cBasicSourceDef.Balloons[nIdx].Phase[p, t] * 100);
+                            (short)(cBasicSourceDef.Balloons[nIdx].Phase[nP, nT] * 100);
                     }
                 }
             }
@@ -984,11 +986,11 @@ namespace EASE.Base.GLL
             string sExt = FileSystem.GetFileExtension(sPathFile, false).ToLower();
 
             // check wether the file has a known extension
-            if(sExt != GetFormatFileExtension(FileFormat.EASE42_SPK)
-                && sExt != GetFormatFileExtension(FileFormat.EASE_XHN)
-                && sExt != GetFormatFileExtension(FileFormat.CADP2_GDF)
-                && sExt != GetFormatFileExtension(FileFormat.ULYSSES_UNF)
-                && sExt != GetFormatFileExtension(FileFormat.CLF_TAB))
+            if(Res.FileExt_PrefixDot + sExt != GetFormatFileExtension(FileFormat.EASE42_SPK)
+                && Res.FileExt_PrefixDot + sExt != GetFormatFileExtension(FileFormat.EASE_XHN)
+                && Res.FileExt_PrefixDot + sExt != GetFormatFileExtension(FileFormat.CADP2_GDF)
+                && Res.FileExt_PrefixDot + sExt != GetFormatFileExtension(FileFormat.ULYSSES_UNF)
+                && Res.FileExt_PrefixDot + sExt != GetFormatFileExtension(FileFormat.CLF_TAB))
             {
                 sError = Res.DirImEx_UnknownExtension;
                 return false;
