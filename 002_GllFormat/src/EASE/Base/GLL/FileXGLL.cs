@@ -196,6 +196,8 @@ namespace EASE.Base.GLL
         {
             // save main xgll file
             ProcessResult eProcessResult = GenSystemImEx.ExportFile(sPathFileXGLL, cGenSystem);
+            if (eProcessResult == ProcessResult.Error)
+                throw new IOException("File could not be saved: " + sPathFileXGLL);
             // save gfb files
             for (int i = 0; i < xaFilesToSave.Count; i++)
             {
@@ -204,7 +206,8 @@ namespace EASE.Base.GLL
                 int iFilterDef = cGenSystem.Database.FilterGrps[iFilterGroup].FilterDefs.FindByKey(xaFilesToSave[i].FilterDefKey);
                 // export
                 string sPathFileGFB = ConvertFileNameXGFB2GFB(cGenSystem.Database.FilterGrps[iFilterGroup].FilterDefs[iFilterDef], FileSystem.GetPath(sPathFileXGLL));
-                GenericFilterBankImEx.ExportFile(sPathFileGFB, cGenSystem.Database.FilterGrps[iFilterGroup].FilterDefs[iFilterDef].Filter);
+                if (GenericFilterBankImEx.ExportFile(sPathFileGFB, cGenSystem.Database.FilterGrps[iFilterGroup].FilterDefs[iFilterDef].Filter) == ProcessResult.Error)
+                    throw new IOException("File could not be saved: " + sPathFileGFB);
             }
         }
 
