@@ -116,17 +116,19 @@ namespace EASE.Base.GLL
                     // are there any possible boxes 
                     if ( allowedBoxes.Count > 0 )
                     {
-                        // increasing should be done with a specific angle => we use the angle of the last element
-                        double[] angles = new double[nAllowed];
-                        for (int n = 0; n < nAllowed; n++)
+                        // increasing should be done with a specific angle => we use the angle of the last element, or the default pattern when the stack is empty
+                        double[] angles = (this.Elements.Count > 0) ? new double[nAllowed] : DefaultAngleArray(nAllowed);
+                        for (int n = 0; (n < nAllowed) && (this.Elements.Count > 0); n++)
                             angles[n] = this.Elements[this.Elements.Count - 1].SplayAngle * (180.0 / Math.PI);
                         DefaultAdd( genSystemDatabase , nAllowed , arrayBuilder , angles );
                         // DefaultAdd throws if a later step finds no allowed box, so the count is
                         // only partly reached in that case.
                         return;
                     }
-                    else
+                    else if ( this.Elements.Count > 0 )
                         this.Elements.RemoveAt( this.Elements.Count - 1 );
+                    else
+                        throw new ArgumentException();
                 }
             }
             else if ( this.Elements.Count > nBoxes)
