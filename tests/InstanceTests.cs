@@ -148,7 +148,7 @@ public class InstanceTests
 	}
 
 	[Fact]
-	public void ConfigurationBeyondTheFrameLimitIsRefused()
+	public void ConfigurationBeyondTheFrameLimitOrWithoutConnectorsIsRefused()
 	{
 		GenSystem cSystem = CreateLineArray();
 		GenSystemInstance cInstance = Place(cSystem);
@@ -158,6 +158,13 @@ public class InstanceTests
 		Assert.False(cInstance.Setup.TrySwitchToNewConfig(cSystem, cTooLong, out string sMessage));
 		Assert.Equal("Too many elements in new configuration!", sMessage);
 		Assert.Equal(3, cInstance.Setup.Config.Elements.Count);
+
+		// no connector joins B to C, though only the last two boxes meet
+		cSystem.Database.BoxTypes.Add(CreateBox("C", 20));
+		GenSystemConfig cLastUnjoined = cInstance.Setup.Config.CopyDeep();
+		cLastUnjoined.Elements[2] = new Element("C", 1, 0.0);
+		Assert.False(cInstance.Setup.TrySwitchToNewConfig(cSystem, cLastUnjoined, out sMessage));
+		Assert.Equal("Connectors not found in database for elements in new configuration!", sMessage);
 	}
 
 	[Fact]

@@ -240,10 +240,9 @@ namespace EASE.Base.GLL
                             sConnectPhaseToKey = cpNewConfig.Elements[0].GetBoxTypeKey();
                             sConnectToIndex = cpNewConfig.GetFrameKey();
                         }
-                        // The loop runs Count-1 times and looks up a connector before advancing
-                        // the keys. The pair of the last two elements is therefore built but never
-                        // checked.
-                        for (int i = 0; i < cpNewConfig.Elements.Count-1; i++)
+                        // The loop runs Count times and looks up a connector before advancing
+                        // the keys, so the pair of the last two elements is checked as well.
+                        for (int i = 0; i < cpNewConfig.Elements.Count; i++)
                         {
                             int iConnector =
                                 cpGenSystem.Database.Connectors.FindConnectorForUpperLower(
@@ -254,6 +253,10 @@ namespace EASE.Base.GLL
                                 sErrorText =
                                     "Connectors not found in database for elements in new configuration!";
                                 return false;
+                            }
+                            if (i + 1 >= cpNewConfig.Elements.Count)
+                            {
+                                break;
                             }
                             if (!bFrameGoesFirst)
                             {
@@ -439,9 +442,9 @@ namespace EASE.Base.GLL
                 }
                 case GenSystem.EType.Loudspeaker:
                 {
-                    // The count comes from the config elements, but only one box is added. The
+                    // A single loudspeaker has exactly one box, so the count is one. The
                     // loops below index boxes up to that count.
-                    iNrOfBoxInstances = this.mrSystemConfig.Elements.Count;
+                    iNrOfBoxInstances = 1;
                     this.mrFrame = null;
                     this.mlBoxes.Clear();
                     cBox = new BoxInstance();
@@ -558,19 +561,19 @@ namespace EASE.Base.GLL
                                 if (this.mlBoxes[iBox].BoxTypeRef.InputConfigs[iSelInputCfg].Inputs[iSelInput].GetLink(
                                     this.mlBoxes[iBox].BoxTypeRef.Sources[iOtherInput].Key, out sSelectedFilterGroupKey))
                                 {
-                                    // If the driving source had no filter group or definition,
-                                    // linked sources get unity instead of a database filter.
-                                    if (iSelectedFilterGroupIndex < 0 || iSelectedFilterDefIndex < 0)
+                                    iBoxFilGrpIndex =
+                                        cpGenSystem.Database.FilterGrps.FindByKey(sSelectedFilterGroupKey);
+
+                                    iBoxFilIndex = iBoxFilGrpIndex < 0 ? -1 :
+                                        cpGenSystem.Database.FilterGrps[iBoxFilGrpIndex].FilterDefs.FindByKey(sSelectedFilterDefKey);
+                                    // If the driving source had no filter group or definition, or the linked group has no
+                                    // definition with that key, linked sources get unity instead of a database filter.
+                                    if (iSelectedFilterGroupIndex < 0 || iSelectedFilterDefIndex < 0 || iBoxFilIndex < 0)
                                     {
                                         this.mrSystemConfig.Elements[iBox].GetInternalFilter(iOtherInput).SetFilterUnity();
                                     }
                                     else
                                     {
-                                        iBoxFilGrpIndex =
-                                            cpGenSystem.Database.FilterGrps.FindByKey(sSelectedFilterGroupKey);
-
-                                        iBoxFilIndex =
-                                            cpGenSystem.Database.FilterGrps[iBoxFilGrpIndex].FilterDefs.FindByKey(sSelectedFilterDefKey);
                                         cFilterDef =
                                             cpGenSystem.Database.FilterGrps[iBoxFilGrpIndex].FilterDefs[iBoxFilIndex];
                                         if (!this.mrSystemConfig.Elements[iBox].GetIsOverrideInternalFilter(iOtherInput))
