@@ -161,7 +161,7 @@ namespace EASE.Base.GLL
 
             SignalSpectrumLs cSignalSpectrum = new SignalSpectrumLs(cLogSpecTmp);
 
-            ((SumSpectrum)cSignalSpectrum).Multiply((ComplexDensitySpectrum)StiSpeechSpectrumFilter.CreateFilter().GetSpectrum(cLogSpectrumDef));
+            ((SumSpectrum)cSignalSpectrum).Multiply((ComplexDensitySpectrum)StiSpeechSpectrumFilter.CreateFilter().GetSpectrum(cLogSpecTmp));
 
             cSignalSpectrum = (SignalSpectrumLs)cSignalSpectrum.Resample(cLogSpectrumDef);
 
@@ -188,7 +188,7 @@ namespace EASE.Base.GLL
 
             SignalSpectrumLs cSignalSpectrum = new SignalSpectrumLs(cLogSpecTmp);
 
-            ((SumSpectrum)cSignalSpectrum).Multiply((ComplexDensitySpectrum)Aes2PinkSpectrumFilter.CreateFilter(dFromFrequency, dToFrequency).GetSpectrum(cLogSpectrumDef));
+            ((SumSpectrum)cSignalSpectrum).Multiply((ComplexDensitySpectrum)Aes2PinkSpectrumFilter.CreateFilter(dFromFrequency, dToFrequency).GetSpectrum(cLogSpecTmp));
 
             cSignalSpectrum = (SignalSpectrumLs)cSignalSpectrum.Resample(cLogSpectrumDef);
 
