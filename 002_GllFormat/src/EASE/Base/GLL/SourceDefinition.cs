@@ -1084,6 +1084,7 @@ namespace EASE.Base.GLL
 				}
 			}
 
+			ResetOnAxisSpectrum();
 			// Versions before 4 stored the spectra in the older log spectrum formats.
 			if(nObjVersion<4)
 			{
