@@ -418,6 +418,7 @@ namespace GllFormat{
             if(revision>=0){
                 int flags=reader.skst();
                 fitWholeBalloon=(flags&1)!=0;
+                cacheInvalid=true;
                 geometry=new AcousticMath.AngleGrid();
                 if(geometry.ReadFrom(reader)!=0){
                     reader.sksg(start+length);
