@@ -226,11 +226,11 @@ namespace GllFormat
                         upper = selection.Angle.get_oemd(0).x();
                         lower = selection.GetFrameName();
                     }
-                    // The walk makes selection.Angle.oemd - 1 checks. The first pair is the frame
-                    // against cabinet 0, in the order fixed above, so pairs of adjacent cabinets
-                    // are reached only up to the second-to-last one. For three cabinets the
-                    // checked pairs are frame/0 and 0/1.
-                    for (int j = 0; j < selection.Angle.oemd - 1; j++)
+                    // The walk makes selection.Angle.oemd checks. The first pair is the frame
+                    // against cabinet 0, in the order fixed above, followed by every pair of
+                    // adjacent cabinets. For three cabinets the checked pairs are frame/0, 0/1
+                    // and 1/2.
+                    for (int j = 0; j < selection.Angle.oemd; j++)
                     {
                         int combination = preset.ArrayType.yvoi.ueup(upper, lower, frameCode);
                         if (combination < 0)
@@ -238,6 +238,8 @@ namespace GllFormat
                             message = "The configuration contains a combination of Box Types that is not allowed.";
                             return false;
                         }
+                        if (j + 1 >= selection.Angle.oemd)
+                            break;
 
                         // When reversed, the lower cabinet becomes the upper entry of the next
                         // pair, so the lookup always gets the pair in the orientation the current
@@ -341,7 +343,7 @@ namespace GllFormat
                         state = new ModelState();
                         for (index = 0; index < ((ItemList<SpeakerSystem>)preset.ArrayType.yvoi).oemd; index++)
                             if (currentSelection.Angle.get_oemd(cabinet).x() == ((ItemList<SpeakerSystem>)preset.ArrayType.yvoi).get_oemd(index).Code)
-                                state.Header = ((ItemList<SpeakerSystem>)preset.ArrayType.yvoi).get_oemd(index);
+                                state.Header = ((ItemList<SpeakerSystem>)preset.ArrayType.yvoi).get_oemd(index).btcn();
                         modelStates.vonb(state);
                     }
 
@@ -525,12 +527,17 @@ namespace GllFormat
                                 else
                                 {
                                     otherCrossoverIndex = ((ItemIndex<Crossover>)preset.ArrayType.yvoi).nsfm(crossoverCode);
-                                    otherActiveIndex = ((ItemIndex<ModuleConfiguration>)((ItemList<Crossover>)preset.ArrayType.yvoi).get_oemd(otherCrossoverIndex).Active).nsfm(moduleName);
-                                    module = ((ItemList<ModuleConfiguration>)((ItemList<Crossover>)preset.ArrayType.yvoi).get_oemd(otherCrossoverIndex).Active).get_oemd(otherActiveIndex);
-                                    if (!currentSelection.Angle.get_oemd(cabinet).ab(other))
-                                        currentSelection.Angle.get_oemd(cabinet).okhe(other, module.Label.riyg());
+                                    otherActiveIndex = otherCrossoverIndex < 0 ? -1 : ((ItemIndex<ModuleConfiguration>)((ItemList<Crossover>)preset.ArrayType.yvoi).get_oemd(otherCrossoverIndex).Active).nsfm(moduleName);
+                                    if (otherActiveIndex < 0)
+                                        currentSelection.Angle.get_oemd(cabinet).aa(other).riyg();
                                     else
-                                        currentSelection.Angle.get_oemd(cabinet).okhe(other, currentSelection.Angle.get_oemd(cabinet).okhg(other).riyg());                                
+                                    {
+                                        module = ((ItemList<ModuleConfiguration>)((ItemList<Crossover>)preset.ArrayType.yvoi).get_oemd(otherCrossoverIndex).Active).get_oemd(otherActiveIndex);
+                                        if (!currentSelection.Angle.get_oemd(cabinet).ab(other))
+                                            currentSelection.Angle.get_oemd(cabinet).okhe(other, module.Label.riyg());
+                                        else
+                                            currentSelection.Angle.get_oemd(cabinet).okhe(other, currentSelection.Angle.get_oemd(cabinet).okhg(other).riyg());                                
+                                    }
                                 }
 
                                 // Linked components take over the driving component's setting, so
