@@ -27,12 +27,12 @@ namespace GllFormat
                 {
                     GllFormat.SpatialPoint ch = new GllFormat.SpatialPoint("" + o, points[o][0], points[o][1], points[o][2]);
                     project.Entries.AddPoint(ch);
-                    // Points are paired as they come, but the edge joins o and o + 1, which is the
-                    // next pair's first point, not o - 1. The odd last point of a .xed file gets
+                    // Points are paired as they come, and the edge joins o - 1 and o, the two
+                    // points of the pair. The odd last point of a .xed file gets
                     // no edge.
                     if ((o % 2) == 1)
                     {
-                        GllFormat.IndexPairEntry k = new GllFormat.IndexPairEntry("" + o, o, o + 1);
+                        GllFormat.IndexPairEntry k = new GllFormat.IndexPairEntry("" + o, o - 1, o);
                         project.Entries.AddEdge(k);
                     }
                 }
