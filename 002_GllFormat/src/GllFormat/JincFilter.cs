@@ -39,10 +39,11 @@ namespace GllFormat
                 for (int i = 0; i < frequencies.Length; i++)
                 {
                     double waveNumber = 2.0 * Math.PI * frequencies[i] / speedOfSound;
-                    // There is no guard for x equal to zero, unlike SincFilter. Zero happens when
-                    // the frequency is zero or sin(theta) is zero, and then the value is computed
-                    // as 0/0.
-                    Complex value = new Complex(2.0 * MathUtil.kkus(radius * waveNumber) / (radius * waveNumber), 0);
+                    // x equal to zero is guarded, like SincFilter. Zero happens when
+                    // the frequency is zero or sin(theta) is zero, and then the limit 1
+                    // is used.
+                    double x = radius * waveNumber;
+                    Complex value = new Complex(x == 0 ? 1.0 : 2.0 * MathUtil.kkus(x) / x, 0);
                     magnitudes[i] = value.vefd;
                     phases[i] = value.vefc;
                 }
