@@ -179,6 +179,7 @@ namespace GllFormat
         {
             slot.Calculator.Cabinets.ycoq(preset);
             slot.Calculator.Cabinets.ycor(preset);
+            slot.Calculator.Reset();
             return 0;
         }
         public int ShowMessage(SpeakerSlot slot)
