@@ -270,44 +270,50 @@ namespace GllFormat
             reader = new XmlTextReader(path);
             // With no resolver, DTDs and external entities in the file are not fetched.
             reader.XmlResolver = null;
-            // The reader is not closed on any path, so the file handle stays open until the reader
-            // is collected.
-            while (reader.Read())
+            // The reader is closed on every path when this method returns.
+            try
             {
-                if (reader.NodeType == XmlNodeType.Element)
+                while (reader.Read())
                 {
-                    string error;
-                    string label;
-                    string company;
-                    IBalloonSettings receiverModel;
-                    switch (reader.Name)
+                    if (reader.NodeType == XmlNodeType.Element)
                     {
-                        case LabelElement:
-                            if (!ReadLabel(out label, out error))
-                            {
-                                return error;
-                            }
-                            projectSettings.Label = label;
-                            break;
-                        case CompanyElement:
-                            if (!ReadCompany(out company, out error))
-                            {
-                                return error;
-                            }
-                            projectSettings.Company = company;
-                            break;
-                        case ReceiverModelElement:
-                            if (!ReadReceiverModel(out receiverModel, out error))
-                            {
-                                return error;
-                            }
-                            projectSettings.ReceiverModel = receiverModel;
-                            break;
+                        string error;
+                        string label;
+                        string company;
+                        IBalloonSettings receiverModel;
+                        switch (reader.Name)
+                        {
+                            case LabelElement:
+                                if (!ReadLabel(out label, out error))
+                                {
+                                    return error;
+                                }
+                                projectSettings.Label = label;
+                                break;
+                            case CompanyElement:
+                                if (!ReadCompany(out company, out error))
+                                {
+                                    return error;
+                                }
+                                projectSettings.Company = company;
+                                break;
+                            case ReceiverModelElement:
+                                if (!ReadReceiverModel(out receiverModel, out error))
+                                {
+                                    return error;
+                                }
+                                projectSettings.ReceiverModel = receiverModel;
+                                break;
+                        }
                     }
                 }
+                settings = projectSettings;
+                return "";
             }
-            settings = projectSettings;
-            return "";
+            finally
+            {
+                reader.Close();
+            }
         }
 
         /// <summary>
@@ -534,17 +540,24 @@ namespace GllFormat
 
         /// <summary>
         /// Takes the value of the first child node and skips to the element's end tag. For an empty
-        /// element such as &lt;Label/&gt;, the first node read is the next sibling, so its value is
-        /// returned and the skip loop passes that element.
+        /// element such as &lt;Label/&gt;, the text is an empty string.
         /// </summary>
         private bool ReadElementText(out string text)
         {
             string elementName = reader.Name;
+            // The depth is taken on the element itself, which is also the depth of its end tag.
+            int depth = reader.Depth;
+            text = "";
+            if (reader.IsEmptyElement)
+            {
+                return true;
+            }
             reader.Read();
+            if (reader.NodeType == XmlNodeType.EndElement && reader.Depth == depth)
+            {
+                return true;
+            }
             text = reader.Value;
-            // The depth is taken on the child text node, so one level up is the element's own end
-            // tag.
-            int depth = reader.Depth - 1;
             SkipToEndElement(depth, elementName);
             return true;
         }
