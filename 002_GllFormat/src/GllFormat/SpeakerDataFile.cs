@@ -509,8 +509,8 @@ namespace GllFormat
                     speakerFile.Data.Header.Bands[band].Valid = 1;
                 }
             }
-            // These loop bounds assume a grid of at least 72 by 37 points, which is the 5-degree
-            // grid.
+            // The SPK layout is always 72 by 37. Each SPK point reads the matching point of the
+            // file's own grid, so a 10-degree grid repeats each sample.
             for (int azimuth = 0; azimuth < 72; azimuth++)
             {
                 for (int polar = 0; polar < 37; polar++)
@@ -521,8 +521,10 @@ namespace GllFormat
                         // Values are stored in hundredths as short. For example, -6.25 dB becomes
                         // -625. Casting to short truncates toward zero, and the range is limited
                         // to about ±327.67.
-                        speakerFile.Data[band].Magnitude.Values[polar, azimuth] = (short)(file.Responses[index].Magnitudes[azimuth, polar] * 100);
-                        speakerFile.Data[band].Phase.Values[polar, azimuth] = (short)(file.Responses[index].Phases[azimuth, polar] * 100);
+                        int sourceAzimuth = azimuth * file.Responses[index].Magnitudes.GetLength(0) / 72;
+                        int sourcePolar = polar * (file.Responses[index].Magnitudes.GetLength(1) - 1) / 36;
+                        speakerFile.Data[band].Magnitude.Values[polar, azimuth] = (short)(file.Responses[index].Magnitudes[sourceAzimuth, sourcePolar] * 100);
+                        speakerFile.Data[band].Phase.Values[polar, azimuth] = (short)(file.Responses[index].Phases[sourceAzimuth, sourcePolar] * 100);
                     }
                 }
             }
