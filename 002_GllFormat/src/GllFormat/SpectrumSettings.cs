@@ -1125,6 +1125,7 @@ namespace GllFormat
 		/// <returns></returns>
 		public int Deserialize(IBinaryReader reader)
 		{
+			InvalidateCache();
 			long start = reader.GetPosition();
 			int length = reader.ReadInt32();
 			// A length of zero or less cannot be skipped. In that case the reader stays just past
