@@ -95,12 +95,17 @@ public class GuiSupportTests
 
 		BusyForm cAborted = new BusyForm();
 		cAborted.Shown += delegate { Find<Button>(cAborted, "bAbort").PerformClick(); };
-		// the function ignores the abort and reports success; the dialog still ends as Failed
+		// the function ignores the abort and reports success; the dialog still ends as Failed, and
+		// only once the function has returned
+		bool bReturned = false;
 		Assert.Equal(Busy.ProcessResult.Failed, cAborted.RunFunction(delegate(IBusy cBusy, object o)
 		{
 			while (cBusy.BusyUpdate(0.5))
 				Thread.Sleep(10);
+			Thread.Sleep(200);
+			bReturned = true;
 			return Busy.ProcessResult.Success;
 		}, null));
+		Assert.True(bReturned);
 	}
 }

@@ -44,6 +44,8 @@ namespace ALSAZO.Base.GUI.Busy
 
 			backgroundWorker.WorkerReportsProgress = true;
 			backgroundWorker.WorkerSupportsCancellation = true;
+			// The dialog stays open until the worker completes; RunWorkerCompleted closes it.
+			this.FormClosing += delegate(object sender, FormClosingEventArgs e) { e.Cancel = backgroundWorker.IsBusy; };
 		}
 
 		private void BackgroundWorkerDoWork( object sender, DoWorkEventArgs e )
