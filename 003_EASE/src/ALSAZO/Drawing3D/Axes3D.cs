@@ -145,18 +145,17 @@ namespace ALSAZO.Drawing3D
 			cRenderTo.BeginMode(BeginMode.Lines);
 
 			cRenderTo.Color3fv(m_cAxisColorX.RGBVectorF);
-			// Only the X component of the origin shifts this segment; the Y and Z coordinates are
-			// fixed at zero.
-			cRenderTo.Vertex3d(m_cOrigin[0]-m_cMinorAxesXYZ[0], 0.0, 0.0);
-			cRenderTo.Vertex3d(m_cOrigin[0]+m_cMajorAxesXYZ[0], 0.0, 0.0);
+			// Each segment passes through the origin; the other coordinates take the origin's values.
+			cRenderTo.Vertex3d(m_cOrigin[0]-m_cMinorAxesXYZ[0], m_cOrigin[1], m_cOrigin[2]);
+			cRenderTo.Vertex3d(m_cOrigin[0]+m_cMajorAxesXYZ[0], m_cOrigin[1], m_cOrigin[2]);
 			
 			cRenderTo.Color3fv(m_cAxisColorY.RGBVectorF);
-			cRenderTo.Vertex3d(0.0, m_cOrigin[1]-m_cMinorAxesXYZ[1], 0.0);
-			cRenderTo.Vertex3d(0.0, m_cOrigin[1]+m_cMajorAxesXYZ[1], 0.0);
+			cRenderTo.Vertex3d(m_cOrigin[0], m_cOrigin[1]-m_cMinorAxesXYZ[1], m_cOrigin[2]);
+			cRenderTo.Vertex3d(m_cOrigin[0], m_cOrigin[1]+m_cMajorAxesXYZ[1], m_cOrigin[2]);
 
 			cRenderTo.Color3fv(m_cAxisColorZ.RGBVectorF);
-			cRenderTo.Vertex3d(0.0, 0.0, m_cOrigin[2]-m_cMinorAxesXYZ[2]);
-			cRenderTo.Vertex3d(0.0, 0.0, m_cOrigin[2]+m_cMajorAxesXYZ[2]);
+			cRenderTo.Vertex3d(m_cOrigin[0], m_cOrigin[1], m_cOrigin[2]-m_cMinorAxesXYZ[2]);
+			cRenderTo.Vertex3d(m_cOrigin[0], m_cOrigin[1], m_cOrigin[2]+m_cMajorAxesXYZ[2]);
 			
 			cRenderTo.EndMode();
 		}
