@@ -55,9 +55,9 @@ namespace ALSAZO.Drawing3D
 				Vector3D v1 = m_caPnts[nNext];
 
 				Vector3D cNormalComp = new Vector3D();
-				cNormalComp[0] = -v0[1]*v1[2] + v0[2]*v1[1];
-				cNormalComp[1] = -v0[2]*v1[0] + v0[0]*v1[2];
-				cNormalComp[2] = -v0[0]*v1[1] + v0[1]*v1[0];
+				cNormalComp[0] = v0[1]*v1[2] - v0[2]*v1[1];
+				cNormalComp[1] = v0[2]*v1[0] - v0[0]*v1[2];
+				cNormalComp[2] = v0[0]*v1[1] - v0[1]*v1[0];
 				m_cNormal += cNormalComp*0.5;
 			}
 			m_cNormal *= (1.0/m_cNormal.Length);
