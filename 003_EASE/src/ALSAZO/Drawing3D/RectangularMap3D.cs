@@ -550,9 +550,8 @@ namespace ALSAZO.Drawing3D
 					dShade = dBrightness + (1-dBrightness)*dShade;
 				}
 				
-				// u_v_val[3,k] is already a height scaled by size[2], and here it is multiplied by
-				// size[2] again.
-				double dSHEIGHT = u_v_val[3,k]* size[2];
+				// u_v_val[3,k] is already a height scaled by size[2].
+				double dSHEIGHT = u_v_val[3,k];
 				if (renderStyle == ERenderStyle.GlobePainted)
 				{
 					dSHEIGHT = 0 * size[2];
