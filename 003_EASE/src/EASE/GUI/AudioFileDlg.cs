@@ -132,6 +132,10 @@ namespace EASE.GUI
 				// Returns -1 as on dialog cancel, although sPath and sFile may already be changed.
 				return -1;
 			}
+			else
+			{
+				eFormat = AudioFile.GetFormatFromExtension(ALSAZO.Base.IO.FileSystem.GetFileExtension( sFile, false ))[0];
+			}
 			
 			return 0;
 		}
