@@ -195,7 +195,9 @@ namespace EASE.GUI
 				if(!cpBusyForm.BusyUpdate(dBusyPercentage))
 				{
 					// On abort the balloon data is dropped, so the blocking caller receives null.
+					// The sweep restarts from the first direction on the next run.
 					m_cBalloonData = null;
+					m_nFirstPositionEver = -1;
 					return Busy.ProcessResult.Failed;
 				}
 			}
@@ -221,8 +223,8 @@ namespace EASE.GUI
 		/// <returns></returns>
 		private bool CalculateBalloon(out double dFraction)
 		{
-			// The counter starts at -1, so the first call computes index 0. It never resets, so
-			// one instance runs the sweep once; later calls only return false with dFraction 1.
+			// The counter starts at -1, so the first call computes index 0. It resets only on an
+			// aborted run, so a completed sweep runs once; later calls only return false with dFraction 1.
 			int iPosition					= ++m_nFirstPositionEver;
 
 			if(iPosition < m_dPolar.Length)
@@ -264,6 +266,8 @@ namespace EASE.GUI
 				{
 					// First result is always on-axis (0,0)
 					m_cOnAxisSpectrum = (TransferFunctionLsPs)cTempSpectrum.CopyDeep();
+					if(m_cBalloonData == null)
+						m_cBalloonData = new BalloonData(new ResolutionDescriptor(Symmetry.SphereFull, false, m_dResolutionDeg, m_dResolutionDeg), m_clsdTarget.CopyDeep());
 				}
 
 				cTempSpectrum.DivideBy(m_cOnAxisSpectrum);
