@@ -1761,7 +1761,8 @@ namespace EASE.GUI
 			IntPtr hDC = gTarget.GetHdc();
 			// The GDI font is selected into the device context so the OpenGL text overlays render
 			// in the panel font.
-			WrapGDI32.SelectObject(hDC, panelOpenGL.Font.ToHfont());
+			IntPtr hFont = panelOpenGL.Font.ToHfont();
+			IntPtr hOldFont = WrapGDI32.SelectObject(hDC, hFont);
 			aOpenGLRenderer.HDC = hDC;
 
 			// The renderer is initialized only once, on the first paint. Later paints only make
@@ -1863,6 +1864,10 @@ namespace EASE.GUI
 			aOpenGLRenderer.SwapBuffers();
 
 			aOpenGLRenderer.MakeNoneCurrent();
+
+			// Restore the previous font and free the one created for this paint.
+			WrapGDI32.SelectObject(aOpenGLRenderer.HDC, hOldFont);
+			WrapGDI32.DeleteObject(hFont);
 
 			// The same DC obtained from gTarget at the start is released here, after SwapBuffers.
 			gTarget.ReleaseHdc(aOpenGLRenderer.HDC);
