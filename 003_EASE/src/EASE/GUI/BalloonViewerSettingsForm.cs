@@ -140,11 +140,12 @@ namespace EASE.GUI
 
             // RelativeTFOverlay
             axRelativeTFOverlay.SetData(cSettings.RelativeTFOverlay.AxisY, Localizer.GetString("ID_TRANSFERFUNCTIONAXIS"), new CDataFormatter(0), new EASE.GUI.Graphs.AxisUnitDescriptor("dB", "dB", 200, -200));
+            cmbWTFOverlayAngleStep.SelectedIndex = m_dAngleSteps.Length - 1;
             for (int i = 0; i < m_dAngleSteps.Length; i++)
             {
                 // Picks the first step at or above the stored value, so a value that is not in the
                 // list rounds up. For example, 12 selects 15. A value above 90 matches no step and
-                // leaves the previous selection in place.
+                // keeps the largest step selected.
                 if (cSettings.RelativeTFOverlay.AngleStep <= m_dAngleSteps[i])
                 {
                     cmbWTFOverlayAngleStep.SelectedIndex = i;
