@@ -283,7 +283,9 @@ public class ClusterSetupEditorControl : UserControl
 			// Columns 2 to 4 map to position X, Y and Z, clamped to ±1000. The clamped value is
 			// written back so the cell shows what was stored.
 			clusterSetup.Setup.Boxes[row].System.Position[column - 2] = ALSAZO.Math.Base.EnforceLimits(positionFormatter.ParseDouble(text), -1000, +1000);
+			updating = true;
 			boxSheet.SetText(row, column, positionFormatter.PrintDouble(clusterSetup.Setup.Boxes[row].System.Position[column - 2]));
+			updating = false;
 		}
 		if(column >= 5 && column <= 7)
 		{
@@ -292,7 +294,9 @@ public class ClusterSetupEditorControl : UserControl
 			// 45.
 			if(column == 6) clusterSetup.Setup.Boxes[row].System.Angles[column - 5] = ALSAZO.Math.Base.EnforceLimits( angleFormatter.ParseDouble(text), -90, +90) * Math.PI / 180;
 			else clusterSetup.Setup.Boxes[row].System.Angles[column - 5] = ALSAZO.Math.Base.EnforceLimits( angleFormatter.ParseDouble(text), -180, +180) * Math.PI / 180;
+			updating = true;
 			boxSheet.SetText(row, column, angleFormatter.PrintDouble(clusterSetup.Setup.Boxes[row].System.Angles[column - 5] * 180 / Math.PI));
+			updating = false;
 		}
 		DataChanged();
 	}
