@@ -36,6 +36,7 @@ namespace EASE.GUI {
       // A zero height means no dialog has closed yet in this process, so the designer's size and
       // position are kept.
       if (lastBounds.Height != 0) {
+        StartPosition = FormStartPosition.Manual;
         Left = lastBounds.Left;
         Top = lastBounds.Top;
         Width = lastBounds.Width;
