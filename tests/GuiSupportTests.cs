@@ -88,6 +88,26 @@ public class GuiSupportTests
 	}
 
 	[Fact]
+	public void InfoFormShowsVersionAndCompanyInTheirRows()
+	{
+		GenSystem cSystem = ModelGllPersistenceTests.BuildLineArray();
+		cSystem.Company = "Acme";
+		cSystem.Version = 2.5;
+		GLLInfoForm cForm = new GLLInfoForm();
+		string sVersionRow = null, sCompanyRow = null;
+		cForm.Shown += delegate
+		{
+			sVersionRow = Find<Label>(cForm, "label_Version").Text;
+			sCompanyRow = Find<Label>(cForm, "label_CompanyValue").Text;
+			cForm.Close();
+		};
+		cForm.ShowForm(cSystem);
+
+		Assert.Equal(cSystem.Version.ToString(GLLText.Get(20470)), sVersionRow);
+		Assert.Equal("Acme", sCompanyRow);
+	}
+
+	[Fact]
 	public void BusyFormEndsAsFailedWhenAborted()
 	{
 		BusyForm cDone = new BusyForm();

@@ -92,8 +92,8 @@ namespace EASE.GUI
     public void ShowForm(GenSystem cGenSystem)
       {
       label_Title.Text = cGenSystem.Label;
-      label_Version.Text = cGenSystem.Company;
-      label_CompanyValue.Text = cGenSystem.Version.ToString(GLLText.Get(20470));
+      label_Version.Text = cGenSystem.Version.ToString(GLLText.Get(20470));
+      label_CompanyValue.Text = cGenSystem.Company;
       label_InfoText.Text = cGenSystem.InfoText;
       label_CopyrightValue.Text = cGenSystem.CopyrightText; 
       label_SupportValue.Text = cGenSystem.SupportText;
