@@ -83,7 +83,9 @@ namespace EASE.GUI.Graphs
 				return this.m_dMajorTickSpacing;
 			// Aims for about ten major intervals over the span. Example: span 0..37 gives
 			// log10(3.7)=0.568, exponent 0, fraction 0.568 falls below log10(4), so spacing is
-			// 2.5. A span of zero or less gives a non-finite log.
+			// 2.5. A span of zero or less falls back to the stored spacing.
+			if (!(dXMax > dXMin))
+				return this.m_dMajorTickSpacing;
 			double num2 = System.Math.Log10((dXMax - dXMin) / 10.0);
 			int num3 = (int) System.Math.Floor(num2);
 			double num4 = num2 - num3;
