@@ -313,7 +313,7 @@ namespace EASE.GUI.Graphs
 			// 
 			// lblAngleMin
 			// 
-			this.lblAngleMin.Location = new System.Drawing.Point(27, 106);
+			this.lblAngleMin.Location = new System.Drawing.Point(27, 133);
 			this.lblAngleMin.Name = "lblAngleMin";
 			this.lblAngleMin.Size = new System.Drawing.Size(120, 17);
 			this.lblAngleMin.TabIndex = 23;
@@ -340,7 +340,7 @@ namespace EASE.GUI.Graphs
 			// 
 			// lblAngleMax
 			// 
-			this.lblAngleMax.Location = new System.Drawing.Point(27, 133);
+			this.lblAngleMax.Location = new System.Drawing.Point(27, 106);
 			this.lblAngleMax.Name = "lblAngleMax";
 			this.lblAngleMax.Size = new System.Drawing.Size(120, 17);
 			this.lblAngleMax.TabIndex = 21;
