@@ -294,8 +294,8 @@ namespace ALSAZO.Acoustic
 						// This is the closed-form Fourier transform of an exponential tail
 						// k·e^(-k(t-t0)) that starts at the onset t0, evaluated at angular
 						// frequency xArg.
-						xaData[0, i] = xaData[0, i] + dPreFactor * dDecayRate * (dDecayRate * xCos + xArg * xSin) / (dDecayRate * dDecayRate + xArg * xArg);
-						xaData[1, i] = xaData[1, i] + dPreFactor * dDecayRate * (dDecayRate * xSin - xArg * xCos) / (dDecayRate * dDecayRate + xArg * xArg);
+						xaData[0, i] = xaData[0, i] + dPreFactor * dDecayRate * (dDecayRate * xCos - xArg * xSin) / (dDecayRate * dDecayRate + xArg * xArg);
+						xaData[1, i] = xaData[1, i] + dPreFactor * dDecayRate * (dDecayRate * xSin + xArg * xCos) / (dDecayRate * dDecayRate + xArg * xArg);
 					}
 
 					for(int j = 0; j < data.Length; j++)
