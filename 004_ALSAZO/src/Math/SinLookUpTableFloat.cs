@@ -18,13 +18,12 @@ namespace ALSAZO.Math
         {
 
             dAbsLimit = System.Math.PI;
+            // Rounded; the table is sampled every 1/lPointsPerRad radians so lookups match it.
+            lPointsPerRad = (int)System.Math.Round(1.0 / dPrecisionInRad);
+
             // One extra slot beyond PI/precision so rounding an angle of exactly +/-PI still lands
             // inside the table. Example: precision 0.001 gives offset 3143 and 6286 entries.
-            lArrayOffset = (int)System.Math.Ceiling(System.Math.PI / dPrecisionInRad)+1;
-
-            // Rounded, so lookups are only exact when 1/precision is close to an integer;
-            // otherwise indices drift from the sample angles.
-            lPointsPerRad = (int)System.Math.Round(1.0 / dPrecisionInRad);
+            lArrayOffset = (int)System.Math.Ceiling(System.Math.PI * lPointsPerRad)+1;
             
             int lLength = 2 * lArrayOffset;
 
@@ -32,8 +31,8 @@ namespace ALSAZO.Math
 
             for (int lIndex = 0; lIndex < lLength; lIndex++)
             {
-                // Index lArrayOffset holds sin(0); index i holds sin((i - offset) * precision).
-                faTable[lIndex] = (float)System.Math.Sin((lIndex - lArrayOffset) * dPrecisionInRad);
+                // Index lArrayOffset holds sin(0); index i holds sin((i - offset) / lPointsPerRad).
+                faTable[lIndex] = (float)System.Math.Sin((lIndex - lArrayOffset) / (double)lPointsPerRad);
             }
         }
 
