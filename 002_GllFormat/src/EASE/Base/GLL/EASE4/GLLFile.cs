@@ -208,8 +208,7 @@ namespace EASE.Base.GLL.EASE4
                 this.UpdateConfigToDefault(cpInst);
                 return (0);
             }
-            // The component update flag is set only on a successful switch; the default path does
-            // not set it here.
+            // The component update flag is set here and on the default path alike.
             cpInst.GenSystemInst.Setup.UpdateBoxes(this.mcGenSystem);
             cpInst.GenSystemInst.SetUpdateComponentsFlag();
             return (0);
@@ -221,6 +220,7 @@ namespace EASE.Base.GLL.EASE4
             GenSystem cGenSystem = this.mcGenSystem;
             cSetup.SwitchToDefaultConfig(cGenSystem);
             cpInst.GenSystemInst.Setup.UpdateBoxes(this.mcGenSystem);
+            cpInst.GenSystemInst.SetUpdateComponentsFlag();
             return (0);
         }
 
