@@ -88,6 +88,26 @@ public class GuiSupportTests
 	}
 
 	[Fact]
+	public void InfoFormShowsVersionAndCompanyInTheirRows()
+	{
+		GenSystem cSystem = ModelGllPersistenceTests.BuildLineArray();
+		cSystem.Company = "Acme";
+		cSystem.Version = 2.5;
+		GLLInfoForm cForm = new GLLInfoForm();
+		string sVersionRow = null, sCompanyRow = null;
+		cForm.Shown += delegate
+		{
+			sVersionRow = Find<Label>(cForm, "label_Version").Text;
+			sCompanyRow = Find<Label>(cForm, "label_CompanyValue").Text;
+			cForm.Close();
+		};
+		cForm.ShowForm(cSystem);
+
+		Assert.Equal(cSystem.Version.ToString(GLLText.Get(20470)), sVersionRow);
+		Assert.Equal("Acme", sCompanyRow);
+	}
+
+	[Fact]
 	public void BusyFormEndsAsFailedWhenAborted()
 	{
 		BusyForm cDone = new BusyForm();
@@ -95,12 +115,17 @@ public class GuiSupportTests
 
 		BusyForm cAborted = new BusyForm();
 		cAborted.Shown += delegate { Find<Button>(cAborted, "bAbort").PerformClick(); };
-		// the function ignores the abort and reports success; the dialog still ends as Failed
+		// the function ignores the abort and reports success; the dialog still ends as Failed, and
+		// only once the function has returned
+		bool bReturned = false;
 		Assert.Equal(Busy.ProcessResult.Failed, cAborted.RunFunction(delegate(IBusy cBusy, object o)
 		{
 			while (cBusy.BusyUpdate(0.5))
 				Thread.Sleep(10);
+			Thread.Sleep(200);
+			bReturned = true;
 			return Busy.ProcessResult.Success;
 		}, null));
+		Assert.True(bReturned);
 	}
 }
