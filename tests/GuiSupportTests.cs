@@ -97,7 +97,7 @@ public class GuiSupportTests
 		string sVersionRow = null, sCompanyRow = null;
 		cForm.Shown += delegate
 		{
-			sVersionRow = Find<Label>(cForm, "label_Version").Text;
+			sVersionRow = Find<Label>(cForm, "label_VersionValue").Text;
 			sCompanyRow = Find<Label>(cForm, "label_CompanyValue").Text;
 			cForm.Close();
 		};

@@ -25,8 +25,8 @@ namespace EASE.GUI
     /// </summary>
     private void ArrangeItems()
       {
-      Label[] CaArrangeGroup1 = new Label[] { labelTitle, label_VersionValue, label_Company, label_Copyright, label_Support, label_Website, label_WebsiteValue, label_EmailValue, label_License };
-      Label[] CaArrangeGroup2 = new Label[] { label_Title, label_Version, label_CompanyValue, label_InfoText, label_CopyrightValue, label_SupportValue, linkLabel_Website, label_Email, label_LicenseValue };
+      Label[] CaArrangeGroup1 = new Label[] { labelTitle, label_Version, label_Company, label_Copyright, label_Support, label_Website, label_WebsiteValue, label_Email, label_License };
+      Label[] CaArrangeGroup2 = new Label[] { label_Title, label_VersionValue, label_CompanyValue, label_InfoText, label_CopyrightValue, label_SupportValue, linkLabel_Website, label_EmailValue, label_LicenseValue };
       double[] CaMultipliers = new double[] { 0.0, 0.0, 0.0, 1.0, 1.0, 1.0, 0.0, 0.0, 1.0 };
       int[] CaMarging = new int[] { 7, 2, 2, 7, 7, 7, 7, 2, 7 };
 
@@ -92,13 +92,13 @@ namespace EASE.GUI
     public void ShowForm(GenSystem cGenSystem)
       {
       label_Title.Text = cGenSystem.Label;
-      label_Version.Text = cGenSystem.Version.ToString(GLLText.Get(20470));
+      label_VersionValue.Text = cGenSystem.Version.ToString(GLLText.Get(20470));
       label_CompanyValue.Text = cGenSystem.Company;
       label_InfoText.Text = cGenSystem.InfoText;
       label_CopyrightValue.Text = cGenSystem.CopyrightText; 
       label_SupportValue.Text = cGenSystem.SupportText;
       linkLabel_Website.Text = cGenSystem.WebsiteText;
-      label_Email.Text = cGenSystem.EmailText;
+      label_EmailValue.Text = cGenSystem.EmailText;
       label_LicenseValue.Text = GLLText.Get(20477);
 
       // Write license info...
@@ -190,8 +190,8 @@ namespace EASE.GUI
     private System.ComponentModel.IContainer components = null;
     private System.Windows.Forms.Label labelTitle;
     private System.Windows.Forms.Label label_Title;
-    private System.Windows.Forms.Label label_Version;
-    private Label label_VersionValue;
+    private System.Windows.Forms.Label label_VersionValue;
+    private Label label_Version;
     private Label label_InfoText;
     private Label label_Copyright;
     private Button CpButton;
@@ -201,8 +201,8 @@ namespace EASE.GUI
     private Label label_Website;
     private Label label_WebsiteValue;
     private LinkLabel linkLabel_Website;
-    private Label label_Email;
     private Label label_EmailValue;
+    private Label label_Email;
     private Label label_Company;
     private Label label_License;
     private Panel CpPanel;
@@ -234,8 +234,8 @@ namespace EASE.GUI
       System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(GLLInfoForm));
       this.labelTitle = new System.Windows.Forms.Label();
       this.label_Title = new System.Windows.Forms.Label();
-      this.label_Version = new System.Windows.Forms.Label();
       this.label_VersionValue = new System.Windows.Forms.Label();
+      this.label_Version = new System.Windows.Forms.Label();
       this.label_Copyright = new System.Windows.Forms.Label();
       this.CpButton = new System.Windows.Forms.Button();
       this.label_CopyrightValue = new System.Windows.Forms.Label();
@@ -244,8 +244,8 @@ namespace EASE.GUI
       this.label_Website = new System.Windows.Forms.Label();
       this.label_WebsiteValue = new System.Windows.Forms.Label();
       this.linkLabel_Website = new System.Windows.Forms.LinkLabel();
-      this.label_Email = new System.Windows.Forms.Label();
       this.label_EmailValue = new System.Windows.Forms.Label();
+      this.label_Email = new System.Windows.Forms.Label();
       this.label_Company = new System.Windows.Forms.Label();
       this.label_License = new System.Windows.Forms.Label();
       this.CpPanel = new System.Windows.Forms.Panel();
@@ -276,22 +276,22 @@ namespace EASE.GUI
       this.label_Title.Text = GLLText.Get(20306);
       this.label_Title.UseMnemonic = false;
 
-      // label_Version
-      // 
-      this.label_Version.Location = new System.Drawing.Point(110, 29);
-      this.label_Version.Name = "label_Version";
-      this.label_Version.Size = new System.Drawing.Size(382, 18);
-      this.label_Version.TabIndex = 3;
-      this.label_Version.Text = GLLText.Get(20306);
-      this.label_Version.UseMnemonic = false;
-
       // label_VersionValue
       // 
-      this.label_VersionValue.Location = new System.Drawing.Point(3, 29);
+      this.label_VersionValue.Location = new System.Drawing.Point(110, 29);
       this.label_VersionValue.Name = "label_VersionValue";
-      this.label_VersionValue.Size = new System.Drawing.Size(101, 18);
-      this.label_VersionValue.TabIndex = 2;
-      this.label_VersionValue.Text = GLLText.Get(20096);
+      this.label_VersionValue.Size = new System.Drawing.Size(382, 18);
+      this.label_VersionValue.TabIndex = 3;
+      this.label_VersionValue.Text = GLLText.Get(20306);
+      this.label_VersionValue.UseMnemonic = false;
+
+      // label_Version
+      // 
+      this.label_Version.Location = new System.Drawing.Point(3, 29);
+      this.label_Version.Name = "label_Version";
+      this.label_Version.Size = new System.Drawing.Size(101, 18);
+      this.label_Version.TabIndex = 2;
+      this.label_Version.Text = GLLText.Get(20096);
 
       // label_InfoText
       // 
@@ -372,22 +372,22 @@ namespace EASE.GUI
       this.linkLabel_Website.Text = GLLText.Get(20054);
       this.linkLabel_Website.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.linkLabel_Website_LinkClicked);
 
-      // label_Email
-      // 
-      this.label_Email.Location = new System.Drawing.Point(110, 200);
-      this.label_Email.Name = "label_Email";
-      this.label_Email.Size = new System.Drawing.Size(382, 18);
-      this.label_Email.TabIndex = 14;
-      this.label_Email.Text = GLLText.Get(20306);
-      this.label_Email.UseMnemonic = false;
-
       // label_EmailValue
       // 
-      this.label_EmailValue.Location = new System.Drawing.Point(3, 200);
+      this.label_EmailValue.Location = new System.Drawing.Point(110, 200);
       this.label_EmailValue.Name = "label_EmailValue";
-      this.label_EmailValue.Size = new System.Drawing.Size(101, 18);
-      this.label_EmailValue.TabIndex = 13;
-      this.label_EmailValue.Text = GLLText.Get(20927);
+      this.label_EmailValue.Size = new System.Drawing.Size(382, 18);
+      this.label_EmailValue.TabIndex = 14;
+      this.label_EmailValue.Text = GLLText.Get(20306);
+      this.label_EmailValue.UseMnemonic = false;
+
+      // label_Email
+      // 
+      this.label_Email.Location = new System.Drawing.Point(3, 200);
+      this.label_Email.Name = "label_Email";
+      this.label_Email.Size = new System.Drawing.Size(101, 18);
+      this.label_Email.TabIndex = 13;
+      this.label_Email.Text = GLLText.Get(20927);
 
       // label_Company
       // 
@@ -431,10 +431,10 @@ namespace EASE.GUI
       this.CpPanel.Controls.Add(this.labelTitle);
       this.CpPanel.Controls.Add(this.label_Title);
       this.CpPanel.Controls.Add(this.label_License);
-      this.CpPanel.Controls.Add(this.label_VersionValue);
-      this.CpPanel.Controls.Add(this.label_Email);
       this.CpPanel.Controls.Add(this.label_Version);
       this.CpPanel.Controls.Add(this.label_EmailValue);
+      this.CpPanel.Controls.Add(this.label_VersionValue);
+      this.CpPanel.Controls.Add(this.label_Email);
       this.CpPanel.Controls.Add(this.label_Copyright);
       this.CpPanel.Controls.Add(this.linkLabel_Website);
       this.CpPanel.Controls.Add(this.label_InfoText);
