@@ -120,14 +120,15 @@ namespace GllFormat
       var planner= new CabinetPlanner(document, GetFrameName());
       var target=planner.ClampCabinets(count);
       // Growing works from the last line. If the planner offers no label after it, that line is
-      // dropped and the attempt repeats. The new lines reuse the splay of the current last line.
+      // dropped and the attempt repeats, down to the frame itself. The new lines reuse the splay
+      // of the current last line, or the default splays when no line is left.
       if (target>Lines.Count) {
         do {
           var missing=target-Lines.Count;
           var labels=planner.GetCabinetLabels(GetLastLineName(), missing);
           if (labels.Count>0) {
-            var angles= new double[missing];
-            for (var i=0; i<missing; i++) {
+            var angles= Lines.Count>0 ? new double[missing] : GetDefaultAngles(missing);
+            for (var i=0; i<missing && Lines.Count>0; i++) {
               // 57.29577951308232 is 180/pi. It turns the last line's splay from radians into
               // degrees, because AppendLines expects degrees and converts them back.
               angles[i]=Lines[Lines.Count-1].AngleRadians*57.29577951308232;
@@ -135,8 +136,8 @@ namespace GllFormat
             AppendLines(document, missing, planner, angles);
             break;
           } else {
+            if (Lines.Count==0) break;
             Lines.RemoveAt(Lines.Count-1);
-            if (Lines.Count<0) break;
           }
         } while (true);
       }
