@@ -505,9 +505,9 @@ namespace EASE.Base.GLL
             for (int i = 0; i < cLogSpecDef.NumberOfBands; i++)
             {
                 // Each of the speaker model's third-octave bands takes the nearest band of the
-                // source. With octave source data, three neighbouring third-octave bands share one
-                // value.
-                int nIdx = cBasicSourceDef.LogSpectrumDefinition.GetBandIndex(cLogSpecDef.GetFrequency(i));
+                // source, a band outside the source's range its edge band. With octave source data,
+                // three neighbouring third-octave bands share one value.
+                int nIdx = Math.Min(Math.Max(cBasicSourceDef.LogSpectrumDefinition.GetBandIndex(cLogSpecDef.GetFrequency(i)), 0), cBasicSourceDef.LogSpectrumDefinition.NumberOfBands - 1);
                 cSourceModelLib.Horn.XMyHorn.Band[i].Level =
                     (float)(Math.Round(cBasicSourceDef.Sensitivity[nIdx], 1));
                 // Directivity and efficiency are not carried by this class. They are written as
@@ -543,7 +543,7 @@ namespace EASE.Base.GLL
                 {
                     for (int f = 0; f < cLogSpecDef.NumberOfBands; f++)
                     {
-                        int nIdx = cBasicSourceDef.LogSpectrumDefinition.GetBandIndex(cLogSpecDef.GetFrequency(f));
+                        int nIdx = Math.Min(Math.Max(cBasicSourceDef.LogSpectrumDefinition.GetBandIndex(cLogSpecDef.GetFrequency(f)), 0), cBasicSourceDef.LogSpectrumDefinition.NumberOfBands - 1);
                         int nP = p * cBasicSourceDef.Balloons[nIdx].Level.GetLength(0) / 72;
                         int nT = t * (cBasicSourceDef.Balloons[nIdx].Level.GetLength(1) - 1) / 36;
                         // Levels and phases are stored as hundredths in a short. For example,
