@@ -489,10 +489,11 @@ namespace GllFormat
             speakerFile.Data.Header.Version = 14;
             speakerFile.Data.Header.Notes = "EASE SpeakerLab Export";
             speakerFile.Data.Header.Revision = 15;
+            int[] indices = new int[spkAxis.Count];
             for (int band = 0; band < spkAxis.Count; band++)
             {
                 // A band outside the file's axis takes the axis' edge band; it is marked invalid below.
-                int index = Math.Min(Math.Max(file.FrequencyAxis.IndexOf(spkAxis.CenterFrequency(band)), 0), file.FrequencyAxis.Count - 1);
+                int index = indices[band] = Math.Min(Math.Max(file.FrequencyAxis.IndexOf(spkAxis.CenterFrequency(band)), 0), file.FrequencyAxis.Count - 1);
                 // SPK stores levels as float rounded to 0.1 dB. The same value is written as both
                 // Level and AxialLevel.
                 speakerFile.Data.Header.Bands[band].Level = (float)Math.Round(file.Levels[index], 1);
@@ -518,7 +519,7 @@ namespace GllFormat
                 {
                     for (int band = 0; band < spkAxis.Count; band++)
                     {
-                        int index = Math.Min(Math.Max(file.FrequencyAxis.IndexOf(spkAxis.CenterFrequency(band)), 0), file.FrequencyAxis.Count - 1);
+                        int index = indices[band];
                         // Values are stored in hundredths as short. For example, -6.25 dB becomes
                         // -625. Casting to short truncates toward zero, and the range is limited
                         // to about ±327.67.

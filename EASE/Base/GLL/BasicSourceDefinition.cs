@@ -502,12 +502,13 @@ namespace EASE.Base.GLL
             cSourceModelLib.Horn.XMyHorn.Parts = 14;
             cSourceModelLib.Horn.XMyHorn.ImportLabel = "Read from other source model file";
             cSourceModelLib.Horn.XMyHorn.ImportCode = 15; // custom files only
+            int[] naIdx = new int[cLogSpecDef.NumberOfBands];
             for (int i = 0; i < cLogSpecDef.NumberOfBands; i++)
             {
                 // Each of the speaker model's third-octave bands takes the nearest band of the
                 // source, a band outside the source's range its edge band. With octave source data,
                 // three neighbouring third-octave bands share one value.
-                int nIdx = Math.Min(Math.Max(cBasicSourceDef.LogSpectrumDefinition.GetBandIndex(cLogSpecDef.GetFrequency(i)), 0), cBasicSourceDef.LogSpectrumDefinition.NumberOfBands - 1);
+                int nIdx = naIdx[i] = Math.Min(Math.Max(cBasicSourceDef.LogSpectrumDefinition.GetBandIndex(cLogSpecDef.GetFrequency(i)), 0), cBasicSourceDef.LogSpectrumDefinition.NumberOfBands - 1);
                 cSourceModelLib.Horn.XMyHorn.Band[i].Level =
                     (float)(Math.Round(cBasicSourceDef.Sensitivity[nIdx], 1));
                 // Directivity and efficiency are not carried by this class. They are written as
@@ -543,7 +544,7 @@ namespace EASE.Base.GLL
                 {
                     for (int f = 0; f < cLogSpecDef.NumberOfBands; f++)
                     {
-                        int nIdx = Math.Min(Math.Max(cBasicSourceDef.LogSpectrumDefinition.GetBandIndex(cLogSpecDef.GetFrequency(f)), 0), cBasicSourceDef.LogSpectrumDefinition.NumberOfBands - 1);
+                        int nIdx = naIdx[f];
                         int nP = p * cBasicSourceDef.Balloons[nIdx].Level.GetLength(0) / 72;
                         int nT = t * (cBasicSourceDef.Balloons[nIdx].Level.GetLength(1) - 1) / 36;
                         // Levels and phases are stored as hundredths in a short. For example,
